@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ApplicationManager : MonoBehaviour {
+
+
+public ApplicationManager ()
+	{
+	}
+	
+	
+	
+	public void Quit ()
+	{
+		// Application.Quit has no effect in the editor.
+		Application.Quit ();
+	}
+}

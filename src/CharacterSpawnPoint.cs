@@ -1,0 +1,44 @@
+using UnityEngine;
+public class CharacterSpawnPoint : MonoBehaviour {
+
+	public EditorSceneController	esController;
+
+	void Awake() 
+	{
+		string chracterName = "Dan";
+		// Unknown character IDs fall back to "Dan".
+		switch (NUSingleton<GlobalDataStore>.Instance.m_currentPlayerCharacterID) {
+			case "Jack":
+				chracterName = "Jack";
+				break;
+			case "Dan":
+				chracterName = "Dan";
+				break;
+			case "Max":
+				chracterName = "Max";
+				break;
+		}
+
+		// Prefab path is built from the character name, so a prefab must exist under
+		// Resources/Characters with that exact name.
+		GameObject player = (GameObject)Instantiate(Resources.Load("Characters/"+chracterName, typeof(GameObject)));
+	
+		// Despite the name this is a layer index, not a bit mask.
+		int PlayerLayerMask = 2;
+		SetLayersRecursively(player, PlayerLayerMask);
+		if (esController != null) esController.character = player;
+	}
+
+	public static void SetLayersRecursively(GameObject go, int layerMask)
+	{
+		go.layer = layerMask;
+		foreach (Transform child in go.transform)
+		{
+			SetLayersRecursively(child.gameObject, layerMask);
+		}
+	}
+
+	void Start () {
+	}
+	
+}

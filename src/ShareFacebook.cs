@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+public class ShareFacebook : NUSingletonMonoBehaviour<ShareTwitter>
+{
+	/// <summary>
+	/// Takes a message, a pointer to image bytes and their byte count.
+	/// </summary>
+	public static void PostImage(string message ,IntPtr byteArrayPtr, int lenght) {
+	}
+}
