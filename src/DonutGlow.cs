@@ -31,7 +31,7 @@ public class DonutGlow : MonoBehaviour {
 
     public void SwitchMaterial()
     {
-        if (mSwitchTo == ModeToggle.ModeToggleStateEnum.SwitchToLevels)
+        if (mSwitchTo == ModeToggle.ModeToggleStateEnum.SwitchToLevel)
         {
             renderer.material = LevelMaterial;
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class StarChangeIndicator : MonoBehaviour
 {
-	public MagicMe.eMagicMode mode = MagicMe.eMagicMode.SHOW_STAR;
+	public MagicMe.eMagicMode mode = MagicMe.eMagicMode.RandomMagic;
     public GameObject m_oOffSpriteIndicator;
 	public GameObject m_oOnSpriteIndicator;
     public MagicMe m_sMagicState;
@@ -18,7 +18,7 @@ public class StarChangeIndicator : MonoBehaviour
 	// Use this for initialization
 	void Start () 
 	{
-		if(MagicMe.eMagicMode.SHOW_STAR == mode)
+		if(MagicMe.eMagicMode.RandomMagic == mode)
 		{
 			StartStarMode();
 		}
@@ -45,7 +45,7 @@ public class StarChangeIndicator : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
 	{
-		if(MagicMe.eMagicMode.SHOW_STAR == mode)
+		if(MagicMe.eMagicMode.RandomMagic == mode)
 		{
 			UpdateStarMode();
 		}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public static class EditorScene
+{
+	public static void Register()
+	{
+	}
+}

@@ -1,0 +1,194 @@
+// The player: does the host's part for the game's scripts. It registers the scenes, runs the frame
+// loop, turns input lines into touches and pointer events, and prints the log with each frame's time.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Player
+{
+	public static Action<string> Output = Console.WriteLine;
+
+	public static void Start(string dataPath)
+	{
+		Directory.CreateDirectory(dataPath);
+		Host.PersistentDataPath = dataPath;
+		Host.SetScreen(1280, 720);
+		Host.LogWritten += line => Output(string.Format(CultureInfo.InvariantCulture, "[{0:0.00}] {1}", Time.time, line));
+		Scenes.Register();
+		Application.LoadLevel("Boot");
+		Host.Step();
+	}
+
+	/// <summary>Runs one input line; false once the game has quit.</summary>
+	public static bool Run(string line)
+	{
+		List<string> w = Words(line);
+		if (w.Count == 0 || w[0].StartsWith("#"))
+			return true;
+		switch (w[0])
+		{
+		case "tap":
+			Vector2 p = Point(w, 1);
+			Host.SetMouse(p, true);
+			Host.PointerDown(p);
+			Host.Step();
+			Host.SetMouse(p, false);
+			Host.PointerUp(p);
+			break;
+		case "drag":
+			Vector2 a = Point(w, 1), b = Point(w, w[1].StartsWith("@") ? 2 : 3);
+			Host.PointerDown(a);
+			Host.Step();
+			for (int i = 1; i <= 10; i++)
+			{
+				Host.PointerMove(Vector2.Lerp(a, b, i / 10f));
+				Host.Step();
+			}
+			Host.PointerUp(b);
+			break;
+		case "swipe":
+			Swipe(w[1], int.Parse(w[2]));
+			break;
+		case "key":
+			Host.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+			break;
+		case "gyro":
+			Host.SetGyro(Quaternion.Euler(F(w[1]), F(w[2]), F(w[3])));
+			break;
+		case "pause":
+		case "resume":
+			Host.ApplicationPause(w[0] == "pause");
+			break;
+		case "send":
+			Send(Find(w[1]), w[2], w.Count > 3 ? w[3] : null);
+			break;
+		case "wait":
+			Host.StepSeconds(F(w[1]));
+			break;
+		case "show":
+			GameObject go = Find(w[1]);
+			Output(go == null ? "show " + w[1] + ": not found" : string.Format(CultureInfo.InvariantCulture,
+				"show {0}: active={1} position={2} parent={3}{4}", w[1], go.activeInHierarchy, go.transform.position,
+				go.transform.parent == null ? "none" : go.transform.parent.name, Details(go)));
+			break;
+		default:
+			Output("unknown input: " + line);
+			break;
+		}
+		Host.Step();
+		if (Application.loadedLevelName != s_scene)
+			Output("Player: scene " + (s_scene = Application.loadedLevelName));
+		if (Host.QuitRequested)
+			Output("Player: quit");
+		return !Host.QuitRequested;
+	}
+
+	static string s_scene = "Boot";
+
+	/// <summary>What the object shows besides its place: its animator's state and triggers, its text, its bar.</summary>
+	static string Details(GameObject go)
+	{
+		string s = "";
+		Animator an = go.GetComponent<Animator>();
+		if (an != null)
+			s += " state=" + an.State + " triggers=" + string.Join(",", an.Triggers);
+		UnityEngine.UI.Text t = go.GetComponent<UnityEngine.UI.Text>();
+		if (t != null)
+			s += " text=\"" + t.text + "\"";
+		UnityEngine.UI.Slider sl = go.GetComponent<UnityEngine.UI.Slider>();
+		if (sl != null)
+			s += " value=" + sl.value.ToString(CultureInfo.InvariantCulture);
+		return s;
+	}
+
+	static List<string> Words(string line)
+	{
+		List<string> w = new List<string>();
+		string[] parts = line.Trim().Split('"');
+		for (int i = 0; i < parts.Length; i++)
+		{
+			if (i % 2 == 1)
+				w.Add(parts[i]);
+			else
+				w.AddRange(parts[i].Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+		}
+		return w;
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>The screen point of "X Y" or "@Name" (its collider's centre, else its position).</summary>
+	static Vector2 Point(List<string> w, int i)
+	{
+		if (!w[i].StartsWith("@"))
+			return new Vector2(F(w[i]), F(w[i + 1]));
+		GameObject go = Find(w[i].Substring(1));
+		Collider c = go.GetComponent<Collider>();
+		Vector3 s = Camera.main.WorldToScreenPoint(c != null ? c.bounds.center : go.transform.position);
+		return new Vector2(s.x, s.y);
+	}
+
+	/// <summary>Any object by name or path, active or not, scene objects before prefabs.</summary>
+	public static GameObject Find(string name)
+	{
+		GameObject found = GameObject.Find(name);
+		if (found != null)
+			return found;
+		foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>())
+			if (go.name == name)
+				return go;
+		return null;
+	}
+
+	/// <summary>What a UI button or an animation event does: call the method on the object's behaviours.</summary>
+	static void Send(GameObject go, string method, string arg)
+	{
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+		{
+			foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				if (m.Name != method || ps.Length != (arg == null ? 0 : 1))
+					continue;
+				object[] args = arg == null ? null : new object[] { ps[0].ParameterType.IsEnum
+					? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
+				object r = m.Invoke(mb, args);
+				if (r is System.Collections.IEnumerator)
+					mb.StartCoroutine((System.Collections.IEnumerator)r);
+				break;
+			}
+		}
+	}
+
+	/// <summary>An N-finger swipe from the screen's centre, a third of its height in one direction.</summary>
+	static void Swipe(string dir, int fingers)
+	{
+		Vector2 step = dir == "up" ? Vector2.up : dir == "down" ? -Vector2.up : dir == "left" ? -Vector2.right : Vector2.right;
+		step *= Screen.height / 3f / 6f;
+		Touch[] t = new Touch[fingers];
+		for (int f = 0; f < fingers; f++)
+		{
+			t[f].fingerId = f;
+			t[f].position = new Vector2(Screen.width / 2f + f * 80, Screen.height / 2f);
+			t[f].phase = TouchPhase.Began;
+		}
+		for (int frame = 0; frame <= 7; frame++)
+		{
+			Host.SetTouches(t);
+			Host.Step();
+			for (int f = 0; f < fingers; f++)
+			{
+				t[f].deltaPosition = frame < 6 ? step : Vector2.zero;
+				t[f].position += t[f].deltaPosition;
+				t[f].phase = frame < 6 ? TouchPhase.Moved : TouchPhase.Ended;
+			}
+		}
+		Host.SetTouches();
+	}
+}

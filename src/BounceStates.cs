@@ -1,0 +1,8 @@
+/// <summary>
+/// Direction a progress star is bobbing in.
+/// </summary>
+public enum BounceStates
+{
+	UP,
+	DOWN,
+}

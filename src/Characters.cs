@@ -1,0 +1,9 @@
+/// <summary>
+/// The characters that have a poof particle (PoofChange).
+/// </summary>
+public enum Characters
+{
+	HAZEL,
+	POSIE,
+	LAVENDER,
+}
