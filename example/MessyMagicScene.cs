@@ -37,9 +37,7 @@ public static class MessyMagicScene
 
 	static GameObject Particle(string name)
 	{
-		GameObject g = new GameObject(name, typeof(ParticleSystem), typeof(EndParticle));
-		g.GetComponent<ParticleSystem>().duration = 1f;
-		return g;
+		return new GameObject(name, typeof(ParticleSystem), typeof(EndParticle));
 	}
 
 	static GameObject Obj(string name, Transform parent, Vector3 pos, params Type[] comps)
@@ -66,10 +64,9 @@ public static class MessyMagicScene
 		HazelMovement move = hazel.GetComponent<HazelMovement>();
 		move.walkArea = Box("WalkArea", null, new Vector3(0, 0, 3), new Vector3(8, 2, 3));
 		GameObject model = Obj("Hazel", hazel.transform, hazel.transform.position, typeof(Animator), typeof(CastSpell));
-		move.wand = Obj("Wand", model.transform, new Vector3(0.4f, 1, 3));
 		CastSpell cast = model.GetComponent<CastSpell>();
 		cast.spell = good;
-		cast.source = move.wand;
+		cast.source = Obj("Wand", model.transform, new Vector3(0.4f, 1, 3));
 
 		GameObject cam = Obj("Main Camera", null, new Vector3(0, 1, -10), typeof(Camera), typeof(AudioSource));
 		cam.tag = "MainCamera";

@@ -47,7 +47,11 @@ public static class Player
 				Host.PointerMove(Vector2.Lerp(a, b, i / 10f));
 				Host.Step();
 			}
-			Host.PointerUp(b);
+			if (w[w.Count - 1] != "hold")
+				Host.PointerUp(b);
+			break;
+		case "release":
+			Host.PointerUp(Point(w, 1));
 			break;
 		case "swipe":
 			Swipe(w[1], int.Parse(w[2]));
@@ -63,10 +67,22 @@ public static class Player
 			Host.ApplicationPause(w[0] == "pause");
 			break;
 		case "send":
-			Send(Find(w[1]), w[2], w.Count > 3 ? w[3] : null);
+			GameObject target = Find(w[1]);
+			if (target == null)
+				Output("send " + w[1] + ": not found");
+			else
+				Send(target, w[2], w.Count > 3 ? w[3] : null);
+			break;
+		case "collide":
+			Collider body = Find(w[2]).GetComponent<Collider>();
+			Host.CollisionEnter(Find(w[1]), new Collision { collider = body, relativeVelocity = body.attachedRigidbody != null ? body.attachedRigidbody.velocity : Vector3.zero });
 			break;
 		case "wait":
-			Host.StepSeconds(F(w[1]));
+			for (int n = Math.Max(1, (int)Math.Ceiling(F(w[1]) / Host.FrameStep - 1e-4)); n > 0; n--)
+			{
+				Host.Step();
+				Triggers();
+			}
 			break;
 		case "show":
 			GameObject go = Find(w[1]);
@@ -79,14 +95,42 @@ public static class Player
 			break;
 		}
 		Host.Step();
+		Triggers();
 		if (Application.loadedLevelName != s_scene)
 			Output("Player: scene " + (s_scene = Application.loadedLevelName));
+		else if (Application.loadedLevel != s_level)
+			Output("Player: scene " + s_scene + " (build index " + Application.loadedLevel + ")");
+		s_level = Application.loadedLevel;
 		if (Host.QuitRequested)
 			Output("Player: quit");
 		return !Host.QuitRequested;
 	}
 
 	static string s_scene = "Boot";
+	static readonly HashSet<(Collider, Collider)> s_inside = new HashSet<(Collider, Collider)>();
+
+	/// <summary>The host's part of physics triggers: OnTriggerEnter, to both, once when a body's position enters a trigger's bounds.</summary>
+	static void Triggers()
+	{
+		Collider[] colliders = UnityEngine.Object.FindObjectsOfType<Collider>();
+		foreach (Rigidbody rb in UnityEngine.Object.FindObjectsOfType<Rigidbody>())
+		{
+			Collider body = rb.GetComponent<Collider>();
+			foreach (Collider t in colliders)
+			{
+				if (body == null || !t.isTrigger || t == body)
+					continue;
+				if (!t.enabled || !t.bounds.Contains(rb.position))
+					s_inside.Remove((t, body));
+				else if (s_inside.Add((t, body)))
+				{
+					Host.TriggerEnter(t, body);
+					Host.TriggerEnter(body, t);
+				}
+			}
+		}
+	}
+	static int s_level;
 
 	/// <summary>What the object shows besides its place: its animator's state and triggers, its text, its bar.</summary>
 	static string Details(GameObject go)
@@ -101,6 +145,27 @@ public static class Player
 		UnityEngine.UI.Slider sl = go.GetComponent<UnityEngine.UI.Slider>();
 		if (sl != null)
 			s += " value=" + sl.value.ToString(CultureInfo.InvariantCulture);
+		UnityEngine.UI.Image im = go.GetComponent<UnityEngine.UI.Image>();
+		if (im != null)
+			s += " color=" + im.canvasRenderer.GetColor();
+		Rigidbody rb = go.GetComponent<Rigidbody>();
+		if (rb != null)
+			s += " velocity=" + rb.velocity + " constraints=" + rb.constraints;
+		if (go.layer != 0)
+			s += " layer=" + go.layer;
+		UnityEngine.UI.ScrollRect sr = go.GetComponent<UnityEngine.UI.ScrollRect>();
+		if (sr != null)
+			s += " horizontal=" + sr.horizontal;
+		if (an != null && an.Bools.GetEnumerator().MoveNext())
+			s += " bools=" + string.Join(",", an.Bools);
+		if (im != null && im.sprite != null)
+			s += " sprite=" + im.sprite.rect.width + "x" + im.sprite.rect.height;
+		if (go.GetComponent<Camera>() != null)
+			s += " rotation=" + go.transform.eulerAngles;
+		Renderer rd = go.GetComponent<Renderer>();
+		Texture tx = rd != null && rd.sharedMaterial != null ? rd.sharedMaterial.mainTexture : null;
+		if (rd != null && rd.sharedMaterial != null)
+			s += " material=" + rd.sharedMaterial.name + (tx == null ? "" : " texture=" + (string.IsNullOrEmpty(tx.name) ? tx.width + "x" + tx.height : tx.name));
 		return s;
 	}
 
@@ -154,9 +219,10 @@ public static class Player
 			foreach (MethodInfo m in mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (m.Name != method || ps.Length != (arg == null ? 0 : 1))
+				// With no argument, a single event-data parameter (an EventTrigger's) gets null.
+				if (m.Name != method || ps.Length != (arg == null ? 0 : 1) && (arg != null || ps.Length != 1 || !typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(ps[0].ParameterType)))
 					continue;
-				object[] args = arg == null ? null : new object[] { ps[0].ParameterType.IsEnum
+				object[] args = arg == null ? new object[ps.Length] : new object[] { ps[0].ParameterType.IsEnum
 					? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
 				object r = m.Invoke(mb, args);
 				if (r is System.Collections.IEnumerator)

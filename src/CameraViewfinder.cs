@@ -45,6 +45,14 @@ public class CameraViewfinder : MonoBehaviour
         PhotoAlbum.SetActive(true);
 	}
 	
+	public void ShareToFacebook() {
+		NUBroadcastMessenger<Texture2D, string>.Broadcast("SharePhotoToFaceBook", PreviewImage.sprite.texture, "My magic room");
+	}
+	
+	public void ShareToTwitter() {
+		NUBroadcastMessenger<Texture2D, string>.Broadcast("SharePhotoToTwitter", PreviewImage.sprite.texture, "My magic room");
+	}
+	
 	public void OnViewfinderFadedOut() {
 		Debug.Log("Hiding viewfinder");
 		gameObject.SetActive(false);

@@ -22,6 +22,8 @@ public class ClickableObject : MonoBehaviour {
 	}
 	public void Clicked() {
 		NUBroadcastMessenger<string, ClickableObject>.Broadcast ("ClickableObject", "Clicked",this);
+		if (!string.IsNullOrEmpty(m_broadcastMessage))
+			NUBroadcastMessenger<string, GameObject>.Broadcast("TutorialEvent", m_broadcastMessage, gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
 		Debug.Log ("ClickableObject CLICKED!");
 	}
 	void OnDestroy() {

@@ -167,6 +167,7 @@ public class EditorPanelScrollViewCell : MonoBehaviour {
                     }
                     PropMountPoint mountPoint = hitPropMount.GetRandomMountPoint().GetComponent<PropMountPoint>();
                     var anObject = (GameObject)Instantiate(Resources.Load(asset.assetRef,typeof(GameObject)));
+                    anObject.AddComponent<PStoreObject>().prefabID = m_EditorItem.id;
                     
                     Debug.Log("HitTransform: "+hit.transform.name);
                     Debug.Log("HitTransformPosition: "+hit.transform.position);

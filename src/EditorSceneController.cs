@@ -28,6 +28,7 @@ public class EditorSceneController : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
+		Initialize();
 	}
    void SpawnPlayerAtCamera()
     {

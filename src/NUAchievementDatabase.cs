@@ -11,14 +11,9 @@ public class NUAchievementDatabase : NUSingleton<NUAchievementDatabase>
 
 	public void LogAchivementEvent(string id, int amount)
 	{
-		m_eventTotals[id] = GetAchivementEventTotal(id) + amount;
-		Debug.Log("Achievement event " + id + ": " + m_eventTotals[id]);
-	}
-
-	public int GetAchivementEventTotal(string id)
-	{
 		int total;
 		m_eventTotals.TryGetValue(id, out total);
-		return total;
+		m_eventTotals[id] = total + amount;
+		Debug.Log("Achievement event " + id + ": " + m_eventTotals[id]);
 	}
 }

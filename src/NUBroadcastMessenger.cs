@@ -26,39 +26,50 @@ public static class NUBroadcastMessenger
 
 	public static void AddListener(string eventType, Callback handler)
 	{
-		Callback d;
-		s_eventTable.TryGetValue(eventType, out d);
-		s_eventTable[eventType] = d + handler;
+		NUBroadcastMessenger.Add(s_eventTable, eventType, handler);
 	}
 
 	public static void RemoveListener(string eventType, Callback handler)
 	{
-		Callback d;
-		if (s_eventTable.TryGetValue(eventType, out d))
-		{
-			d -= handler;
-			if (d == null)
-				s_eventTable.Remove(eventType);
-			else
-				s_eventTable[eventType] = d;
-		}
+		NUBroadcastMessenger.Remove(s_eventTable, eventType, handler);
 	}
 
 	public static void Broadcast(string eventType, MessengerMode mode = MessengerMode.REQUIRE_LISTENER)
 	{
-		Callback d;
-		if (s_eventTable.TryGetValue(eventType, out d))
+		Callback d = NUBroadcastMessenger.Find(s_eventTable, eventType, mode);
+		if (d != null)
 			d();
-		else
-			NoListener(eventType, mode);
 	}
 
-	internal static void NoListener(string eventType, MessengerMode mode)
+	internal static void Add<D>(Dictionary<string, D> table, string eventType, D handler) where D : System.Delegate
 	{
-		if (mode == MessengerMode.REQUIRE_LISTENER)
+		D d;
+		table.TryGetValue(eventType, out d);
+		table[eventType] = (D)System.Delegate.Combine(d, handler);
+	}
+
+	internal static void Remove<D>(Dictionary<string, D> table, string eventType, D handler) where D : System.Delegate
+	{
+		D d;
+		if (table.TryGetValue(eventType, out d))
+		{
+			d = (D)System.Delegate.Remove(d, handler);
+			if (d == null)
+				table.Remove(eventType);
+			else
+				table[eventType] = d;
+		}
+	}
+
+	/// <summary>The event's listeners, or null after the warning that the mode asks for.</summary>
+	internal static D Find<D>(Dictionary<string, D> table, string eventType, MessengerMode mode) where D : System.Delegate
+	{
+		D d;
+		if (!table.TryGetValue(eventType, out d) && mode == MessengerMode.REQUIRE_LISTENER)
 		{
 			Debug.LogWarning("NUBroadcastMessenger: nobody listens to \"" + eventType + "\"");
 		}
+		return d;
 	}
 }
 
@@ -68,31 +79,19 @@ public static class NUBroadcastMessenger<T>
 
 	public static void AddListener(string eventType, Callback<T> handler)
 	{
-		Callback<T> d;
-		s_eventTable.TryGetValue(eventType, out d);
-		s_eventTable[eventType] = d + handler;
+		NUBroadcastMessenger.Add(s_eventTable, eventType, handler);
 	}
 
 	public static void RemoveListener(string eventType, Callback<T> handler)
 	{
-		Callback<T> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
-		{
-			d -= handler;
-			if (d == null)
-				s_eventTable.Remove(eventType);
-			else
-				s_eventTable[eventType] = d;
-		}
+		NUBroadcastMessenger.Remove(s_eventTable, eventType, handler);
 	}
 
 	public static void Broadcast(string eventType, T arg1, MessengerMode mode = MessengerMode.REQUIRE_LISTENER)
 	{
-		Callback<T> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
+		Callback<T> d = NUBroadcastMessenger.Find(s_eventTable, eventType, mode);
+		if (d != null)
 			d(arg1);
-		else
-			NUBroadcastMessenger.NoListener(eventType, mode);
 	}
 }
 
@@ -102,31 +101,19 @@ public static class NUBroadcastMessenger<T, U>
 
 	public static void AddListener(string eventType, Callback<T, U> handler)
 	{
-		Callback<T, U> d;
-		s_eventTable.TryGetValue(eventType, out d);
-		s_eventTable[eventType] = d + handler;
+		NUBroadcastMessenger.Add(s_eventTable, eventType, handler);
 	}
 
 	public static void RemoveListener(string eventType, Callback<T, U> handler)
 	{
-		Callback<T, U> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
-		{
-			d -= handler;
-			if (d == null)
-				s_eventTable.Remove(eventType);
-			else
-				s_eventTable[eventType] = d;
-		}
+		NUBroadcastMessenger.Remove(s_eventTable, eventType, handler);
 	}
 
 	public static void Broadcast(string eventType, T arg1, U arg2, MessengerMode mode = MessengerMode.REQUIRE_LISTENER)
 	{
-		Callback<T, U> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
+		Callback<T, U> d = NUBroadcastMessenger.Find(s_eventTable, eventType, mode);
+		if (d != null)
 			d(arg1, arg2);
-		else
-			NUBroadcastMessenger.NoListener(eventType, mode);
 	}
 }
 
@@ -136,30 +123,18 @@ public static class NUBroadcastMessenger<T, U, V>
 
 	public static void AddListener(string eventType, Callback<T, U, V> handler)
 	{
-		Callback<T, U, V> d;
-		s_eventTable.TryGetValue(eventType, out d);
-		s_eventTable[eventType] = d + handler;
+		NUBroadcastMessenger.Add(s_eventTable, eventType, handler);
 	}
 
 	public static void RemoveListener(string eventType, Callback<T, U, V> handler)
 	{
-		Callback<T, U, V> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
-		{
-			d -= handler;
-			if (d == null)
-				s_eventTable.Remove(eventType);
-			else
-				s_eventTable[eventType] = d;
-		}
+		NUBroadcastMessenger.Remove(s_eventTable, eventType, handler);
 	}
 
 	public static void Broadcast(string eventType, T arg1, U arg2, V arg3, MessengerMode mode = MessengerMode.REQUIRE_LISTENER)
 	{
-		Callback<T, U, V> d;
-		if (s_eventTable.TryGetValue(eventType, out d))
+		Callback<T, U, V> d = NUBroadcastMessenger.Find(s_eventTable, eventType, mode);
+		if (d != null)
 			d(arg1, arg2, arg3);
-		else
-			NUBroadcastMessenger.NoListener(eventType, mode);
 	}
 }

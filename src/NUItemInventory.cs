@@ -659,7 +659,7 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 	}
 	
 	/// <summary>
-	/// Builds a path but writes nothing, so the inventory is never written to disk.
+	/// Writes credits, totals, and item counts and consumed items as nested JSON strings (id to count).
 	/// </summary>
 	public void SaveInventoryToPersistantStore(string fileName)
 	{
@@ -670,6 +670,17 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		
 		
 		string file = Application.persistentDataPath + "/" + fileName;
+		Dictionary<string,object> counts = new Dictionary<string,object>();
+		foreach (NUItem item in items)
+			counts[item.id] = itemCounts[item];
+		dictionary["InventoryCredits"] = _credits;
+		dictionary["TotalInventoryCreditsEarned"] = _totalCreditsEarned;
+		dictionary["TotalInventoryCreditsSpent"] = _totalCreditsSpent;
+		dictionary["TotalNumberOfIAP"] = _totalNumberOfIAP;
+		dictionary["TotalNumberOfItemsPurchased"] = _totalNumberOfItemsPurchased;
+		dictionary["InventoryItems"] = Json.Serialize(counts);
+		dictionary["ConsumedItems"] = Json.Serialize(consumedItems);
+		File.WriteAllText(file, Json.Serialize(dictionary));
 	}
 	
 	public void SaveInventory()
@@ -754,9 +765,9 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 			string consumedItemsJ = (string)dictionary["ConsumedItems"];
 	
 				
-			// MiniJSON objects deserialize as Dictionary<string,object>, so this cast gives null
-			// and the guard below leaves the dictionary empty.
-			consumedItems = Json.Deserialize(consumedItemsJ) as Dictionary<string,int>;
+			// MiniJSON objects deserialize as Dictionary<string,object> with long values.
+			foreach (KeyValuePair<string, object> kvp in Json.Deserialize(consumedItemsJ) as Dictionary<string,object>)
+				consumedItems[kvp.Key] = Convert.ToInt32(kvp.Value);
 			if (consumedItems == null)
 			{
 				consumedItems = new Dictionary<string, int>();

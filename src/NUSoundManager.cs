@@ -185,7 +185,7 @@ public class NUSoundManager : NUSingletonMonoBehaviour<NUSoundManager>
 		// iterate through our channels, 
 		// looking for something that is not playing, or something that is playing at a lower priority
 		int idx = -1;
-		int oldest = 0;
+		int oldest = -1;
 		float oldestTime = -1.0f;
 		int i=0;
 		foreach( soundInfo cur in m_channels )

@@ -19,6 +19,8 @@ namespace UnityEngine
 		// Stand-in read-back: every trigger set, in order.
 		public IList<string> Triggers { get { return m_T; } }
 		public string State { get { return m_State; } }
+		// Stand-in read-back: the bools set true (triggers aside).
+		public IEnumerable<string> Bools { get { foreach (var p in m_P) if (p.Value is bool b && b && System.Array.IndexOf(m_T, p.Key) < 0) yield return p.Key; } }
 		void Set(string n, object v) { m_P = new Dictionary<string, object>(m_P) { [n] = v }; }
 		T Get<T>(string n) { object o; return m_P.TryGetValue(n, out o) && o is T ? (T)o : default(T); }
 		public void SetTrigger(string name) { Set(name, true); List<string> t = new List<string>(m_T) { name }; m_T = t.ToArray(); }

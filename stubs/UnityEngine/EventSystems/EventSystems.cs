@@ -82,7 +82,7 @@ namespace UnityEngine.EventSystems
 			if (cam != null)
 			{
 				Ray ray = cam.ScreenPointToRay(p);
-				if (Physics.Raycast(ray, out hit))
+				if (Physics.Raycast(ray, out hit, Mathf.Infinity, Physics.AllLayers)) // a PhysicsRaycaster sees every layer
 				{
 					r.gameObject = hit.collider.gameObject; r.worldPosition = hit.point;
 					r.distance = Vector3.Distance(ray.origin, hit.point);

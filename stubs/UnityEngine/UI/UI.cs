@@ -21,6 +21,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public abstract class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;

@@ -1,0 +1,81 @@
+// J21: the Messy Magic memory game round (JOBS.md) and the rules it rests on.
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class MessyMagicJobTests
+{
+	const string Voice = "Sound: play MM - (1[4-9]|2[0-4]) - Final";
+
+	[Fact]
+	public void J21_RoundFromTitleToNextLevel()
+	{
+		const string tap3 = "tap @Lamp\ntap @Armchair\ntap @Teapot\nwait 0.5\n", screen = "\"Loading Screen Messy Magic(Clone)\"";
+		string o = PlayerRun.Run(("wait 0.5\nsend MessyMagicButton OnClick\nwait 27\nshow CauldronPropExplode/Explode\nshow WandUI\nshow MessyMagicUI\n" +
+			"send MessyMagicUI OnCountDownNumber\nsend MessyMagicUI OnCountDownNumber\nsend MessyMagicUI OnCountDownNumber\n" +
+			"send MessyMagicUI OnCountdownComplete\nwait 5.5\nshow Hazel\nsend Hazel Cast\nshow \"Main Camera\"\n" + tap3 + tap3 + tap3 +
+			"show \"Lamp Star\"\nshow Hazel\nshow MessyMagicUI\nshow \"Star1(Clone)\"\nshow ExplodeEnd\nshow " + screen + "\nwait 5\n" +
+			"show \"Main Camera\"\nshow " + screen + "\nsend " + screen + " LoadScreenFadedIn\nwait 0.5\nsend " + screen + " LoadLevelComplete\n" +
+			"show MessyMagicUI\nwait 4.5\nshow WandUI").Split('\n'));
+		Assert.Matches("(?s)MM - 07 - Final.*sfxBadSpell.*MM - 03 - Final.*flash on.*MM - 04 - Final.*OBJ Complete.*MM - 05 - Final.*MM - 06 - Final" +
+			".*Explode: active=True.*WandUI: .*triggers=DropWand\n.*state=Title In triggers=StartCountdown\n.*Final - 3.*Final - 2.*Final - 1.*Final - GO" +
+			".*show Hazel: .*triggers=Casting.*sfxGoodSpell.*\\(1.0, 1.0, -10.0\\).*OBJ Complete:\\+*3\n.*Progress:\\+*1\n.*sfxGameWin.*MM - 26 - Final" +
+			".*Lamp Star: .*triggers=.*Halo.*show Hazel: .*Spinning.*triggers=StartCountdown,Congratulations\n" +
+			"show Star1\\(Clone\\): active=True position=\\(0.0, 0.0, 0.0\\) parent=StarDrawLocation.*\nshow ExplodeEnd: active=True.*" +
+			"Magic\\(Clone\\): not found\n.*show Main Camera: active=True position=\\(0.0, 1.0, -10.0\\).*Magic\\(Clone\\): active=True", o);
+		string next = o.Substring(o.IndexOf("Player: scene MessyMagic (build index 6)"));
+		Assert.Matches("(?s)state=UI MessyMagic Delay.*sfxBadSpell.*show WandUI: .* triggers=DropWand", next);
+		Assert.DoesNotContain("MM - 07", next);
+		Assert.DoesNotContain("MM - 03", next);
+	}
+
+	[Fact]
+	public void J21_CastCountingStarSplitAndStarDecay()
+	{
+		Host.ResetWorld();
+		Scenes.Register();
+		Host.PersistentDataPath = PlayerRun.NewData();
+		Host.LoadFirstScene("Boot");
+		Player.Run("wait 0.5");
+		Player.Run("send MessyMagicButton OnClick");
+		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
+		GameObject explode = GameObject.Find("Bookcase").transform.FindChild("Explode").gameObject;
+		CreateParticle trail = explode.GetComponent<CreateParticle>();
+		lamp.requiredMagicCasts = 20;
+		// A bad spell on the first cast and then every tenth (its trail held back here); a voice every sixth.
+		lamp.CastMagic();
+		Assert.True(explode.activeSelf && trail.enabled);
+		trail.enabled = false;
+		Host.StepSeconds(2.1f);
+		Assert.False(explode.activeSelf);
+		for (int i = 2; i <= 10; i++)
+			lamp.CastMagic();
+		Assert.False(explode.activeSelf);
+		Assert.Single(Regex.Matches(string.Join("\n", Host.Log), Voice));
+		lamp.CastMagic();
+		lamp.CastMagic();
+		Assert.True(explode.activeSelf && trail.enabled);
+		trail.enabled = false;
+		Assert.Equal(2, Regex.Matches(string.Join("\n", Host.Log), Voice).Count);
+
+		// The star follows the casts, decays while not full, and stays once full.
+		StarObjectBehavior star = lamp.progressStar;
+		Assert.Equal(0.6f, star.progress, 3);
+		Host.StepSeconds(2.1f);
+		Assert.InRange(star.progress, 0.44f, 0.56f);
+		for (int i = 13; i <= 20; i++)
+			lamp.CastMagic();
+		Host.StepSeconds(2.1f);
+		Assert.True(star.filled);
+		Assert.Equal(1f, star.progress);
+
+		// 1263 is one 1000, two 100, six 10, no 5 and three 1 stars, four a row, the last one popping.
+		GameObject.Find("MessyMagicUI").GetComponent<MessyMagic2DUI>().DrawStars(1263);
+		Transform[] stars = GameObject.Find("StarDrawLocation").transform.Cast<Transform>().ToArray();
+		Assert.Equal("Star1000 Star100 Star100 Star10 Star10 Star10 Star10 Star10 Star10 Star1 Star1 Star1",
+			string.Join(" ", stars.Select(t => t.name.Replace("(Clone)", ""))));
+		Assert.Equal(new Vector3(-192, -128, 0), stars[4].localPosition);
+		Assert.NotNull(stars[11].GetComponent<PopStar>());
+	}
+}

@@ -1,0 +1,165 @@
+// J6 to J9, J11, J12: the charm wheel, its scroll, placing and moving props, dress-up, the mode dial (JOBS.md).
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class RoomWheelJobsTests
+{
+	static readonly string[] ToRoom = { "wait 1", "send RoomButton OnClick", "wait 0.5" };
+	const string Place = "Sound: play {0}Placed";
+
+	static string Room(string data, params string[] lines)
+	{
+		return PlayerRun.Run(data, ToRoom.Concat(lines).ToArray());
+	}
+
+	static string Room(params string[] lines)
+	{
+		return Room(PlayerRun.NewData(), lines);
+	}
+
+	[Fact]
+	public void J6_WheelHoldsTheRoomsCharms()
+	{
+		List<string> shown = new List<string>();
+		Player.Output = shown.Add;
+		Host.ResetWorld();
+		Scenes.Register();
+		Host.PersistentDataPath = PlayerRun.NewData();
+		Host.LoadFirstScene("Boot");
+		foreach (string line in ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show hazel(Clone)" }))
+			Player.Run(line);
+		string o = string.Join("\n", shown);
+		ChainLinkMenu wheel = GameObject.Find("PropsWheel").GetComponent<ChainLinkMenu>();
+		Assert.Equal("seven hazel posie armchair bookcase lamp plant teapot cupcake hazelOutfit01",
+			string.Join(" ", wheel.m_lCharmContainer.Select(c => c.m_inventoryItemId)));
+		Assert.Equal(7, wheel.m_lCharmContainer.Count(c => c.current_CLO != null));
+		Assert.Same(wheel.m_lCharmContainer[0], wheel.m_lCharmContainer[9].next_ICO);
+		Assert.Equal("YellowBorder PinkBorder PinkBorder GreenBorder", string.Join(" ", wheel.m_lCharmContainer.Take(4)
+			.Select(c => c.borderObject.GetComponent<MeshRenderer>().materials[0].GetTexture("_MainTex").name)));
+		Assert.Contains("show hazelCharm: active=True position=(-3.5, 2.2, -6.0) parent=CharmIcon(Clone) state= triggers= material=CharmIcon (Instance) texture=64x64", o);
+		Assert.Contains("show teapotCharm: active=False", o);
+		Assert.Contains("show hazel(Clone): not found", o);
+		Assert.False(wheel.m_lCharmContainer[1].m_propInstance.activeSelf);
+		Assert.Equal(Vector3.zero, GameObject.Find("LevelWheel").transform.Find("LevelMainRoom").localScale);
+		Host.ResetWorld();
+	}
+
+	[Fact]
+	public void J7_DragOnTheWheelScrollsItOneSlot()
+	{
+		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "show sevenCharm", "show hazelOutfit01Charm", "show plantCharm");
+		Assert.Single(Regex.Matches(o, "Objects in Wheel:10"));
+		Assert.Contains("show sevenCharm: active=True position=(-3.5, 2.2, -6.0)", o);
+		Assert.Contains("show hazelOutfit01Charm: active=True position=(-3.5, 2.8, -6.0)", o);
+		Assert.Contains("show plantCharm: active=False position=(-3.5, -3.0, -6.0) parent=OffscreenCharms", o);
+	}
+
+	[Fact]
+	public void J7_WheelWithFewerCharmsThanSlotsWobbles()
+	{
+		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @bookcaseCharm", "tap @LargePropZone", "wait 1.5",
+			"tap @lampCharm", "tap @MediumPropZone", "wait 1.5", "tap @plantCharm", "tap @MediumPropZone", "wait 1.5",
+			"drag @sevenCharm @hazelCharm", "show sevenCharm", "wait 1", "show sevenCharm");
+		Assert.Contains("Objects in Wheel:6", o);
+		Assert.Contains("show sevenCharm: active=True position=(-3.4, 2.8, -6.0)", o);
+		Assert.Contains("show sevenCharm: active=True position=(-3.5, 2.8, -6.0)", o);
+	}
+
+	[Fact]
+	public void J8_TapACharmThenItsDropZone()
+	{
+		string data = PlayerRun.NewData();
+		string o = Room(data, "tap @armchairCharm", "show armchairCharm", "show LargePropZoneGlow", "tap @LargePropZone", "show armchair(Clone)",
+			"wait 0.5", "show armchairCharm", "wait 1", "show bookcaseCharm", "show teapotCharm",
+			"tap @hazelCharm", "tap @CharacterZone", "wait 0.5", "show Hazel(Clone)");
+		Assert.Matches(@"Dragger Started\n.*Sound: play sfxToolTake\nshow armchairCharm: .*bools=Selected", o);
+		Assert.Contains("show LargePropZoneGlow: active=True", o);
+		Assert.Contains(string.Format(Place, "armchair"), o);
+		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(5.6|4.4), -1.0, 1.0\)", o);
+		Assert.Contains("show armchairCharm: active=False", o);
+		Assert.Contains("FlurryAgent.logEvent(Prop Placed, java.util.HashMap)", o);
+		Assert.Contains("show bookcaseCharm: active=True position=(-3.5, 1.0, -6.0)", o);
+		Assert.Contains("show teapotCharm: active=True position=(-3.5, -0.8, -6.0)", o);
+		Assert.Contains("show Hazel(Clone): active=True position=", o);
+		Assert.Contains("state=HazelMagic", o);
+		string saved = File.ReadAllText(Path.Combine(data, "PersistantLevelData.json"));
+		Assert.Contains("MainRoom", saved);
+		Assert.Matches(@"armchair\\+"",\\+""MountPointID\\+"":\\+""LargeProp", saved);
+	}
+
+	[Fact]
+	public void J8_TapWithoutADropZoneCancelsAndAnotherCharmSwitches()
+	{
+		string o = Room("tap @armchairCharm", "tap @MediumPropZone", "show armchairCharm", "show armchair(Clone)", "wait 1",
+			"tap @lampCharm", "tap @hazelCharm", "show lampCharm", "show MediumPropZoneGlow", "show CharacterZoneGlow", "show hazelCharm");
+		Assert.Matches(@"HitTransform: Floor\n.*\n.*\n.*Sound: play sfxToolReplace\nshow armchairCharm: active=True position=\(-3.5, 1.0, -6.0\) parent=CharmIcon\(Clone\) state= triggers= material", o);
+		Assert.Contains("show armchair(Clone): active=False", o);
+		Assert.Contains("show lampCharm: active=True position=(-3.5, -0.2, -6.0) parent=CharmIcon(Clone) state= triggers= material", o);
+		Assert.Contains("show MediumPropZoneGlow: active=False", o);
+		Assert.Contains("show CharacterZoneGlow: active=True", o);
+		Assert.Contains("show hazelCharm: active=True position=(-3.5, 2.2, -6.0) parent=CharmIcon(Clone) state= triggers= bools=Selected", o);
+	}
+
+	[Fact]
+	public void J9_DragAPlacedPropToAnotherMountThenToNowhere()
+	{
+		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "drag @armchair(Clone) @LargePropZone", "wait 0.5",
+			"show armchair(Clone)", "drag @armchair(Clone) @Floor", "wait 1.5", "show armchair(Clone)", "show armchairCharm", "show teapotCharm",
+			"tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @bookcaseCharm", "tap @LargePropZone", "wait 0.5");
+		Assert.Matches(@"Dragger Started\n.*Sound: play sfxToolTake\n.*Cast Position.*\n.*\{""MainRoom"":""\[\]""\}", o);
+		Assert.Contains("MOVE PC", o);
+		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(5.6|4.4)", o);
+		Assert.Contains("OBJECT BEING LOOKED AT:CharmIcon(Clone) sevenCharm", o);
+		Assert.Contains("show armchair(Clone): active=False", o);
+		Assert.Contains("show armchairCharm: active=True position=(-3.5, 2.8, -6.0)", o);
+		Assert.Contains("show teapotCharm: active=False position=(-3.5, -0.8, -6.0) parent=OffscreenCharms", o);
+		Assert.Equal(3, Regex.Matches(o, string.Format(Place, "armchair")).Count);
+		Assert.Contains(string.Format(Place, "bookcase"), o);
+	}
+
+	[Fact]
+	public void J9_InDeleteModeTheDraggedPropsCharmIsDestroyed()
+	{
+		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "send DeleteButton OnClick",
+			"drag @armchair(Clone) @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)");
+		Assert.Contains("show armchairCharm: not found", o);
+		Assert.Contains("show armchair(Clone): active=False", o);
+		Assert.Single(Regex.Matches(o, string.Format(Place, "armchair")));
+	}
+
+	[Fact]
+	public void J11_OutfitCharmDressesTheCharacter()
+	{
+		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "tap @hazelOutfit01Charm", "tap @Character", "wait 1.2",
+			"show HatSocket", "show DressSocket", "show HairSocket", "show hazelOutfit01Charm",
+			"tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show HatSocket", "show DressSocket",
+			"tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show DressSocket");
+		Assert.Matches(@"Equiping: hat\n.*Baking Added:Hips.*\n.*Baking Added:Spine.*\n.*Baking Added:Head.*\n.*Equiping: dress", o);
+		Assert.Contains("Sound: play sfxToolReplace", o);
+		Assert.Matches(@"show HatSocket: active=False.*\nshow DressSocket: active=False.*\nshow HairSocket: active=True", o);
+		Assert.Contains("show hazelOutfit01Charm: active=True position=(-3.5, 2.8, -6.0)", o);
+		Assert.Matches(@"Equiping: hair\n(.*\n){3}.*Equiping: pants\n(.*\n){3}.*Equiping: hat\n", o);
+		Assert.Matches(@"show hazelHair02\(Clone\): active=True .*parent=Sockets\nshow HatSocket: active=False.*\nshow DressSocket: active=True", o);
+		Assert.Matches(@"show hazelHair02\(Clone\): not found\nshow DressSocket: active=True", o);
+	}
+
+	[Fact]
+	public void J12_ModeDialSwapsTheWheelsAndAnyUIEventTurnsBack()
+	{
+		string o = Room("send ModeToggle OnClick", "send ModeToggle OnClick", "wait 0.3", "show hazelCharm", "show LevelMainRoom", "show Donut",
+			"wait 1", "send Donut SwitchMaterial", "show Donut", "tap @Floor", "wait 1.2", "show hazelCharm", "show LevelMainRoom");
+		Assert.Matches(@"Sound: play sfxButtonClick\n.*Sound: play sfxButtonClick\nshow hazelCharm: active=True position=\(-3.5, 1.0, -6.0\)", o);
+		Assert.Contains("show LevelMainRoom: active=True position=(-3.5, 2.8, -6.0)", o);
+		Assert.Contains("show Donut: active=True position=(-3.5, -1.2, -6.0) parent=ModeToggle state= triggers=Collapse material=DonutProps", o);
+		Assert.Contains("Sound: play 010 VO LCH", o);
+		Assert.Contains("triggers=Collapse material=DonutLevels", o);
+		Assert.Equal(4, Regex.Matches(o, "Sound: play sfxButtonClick").Count);
+		Assert.DoesNotContain("Dragger Started", o);
+		Assert.Contains("show hazelCharm: active=True position=(-3.5, 2.2, -6.0)", o);
+		Assert.Contains("show LevelMainRoom: active=True position=(-3.5, 1.0, -6.0)", o);
+	}
+}
