@@ -8,16 +8,6 @@ public static class EditorScene
 	public static void Register()
 	{
 		Host.RegisterScene("LevelEditor", 3, Build);
-		// TEMP until RoomScene registers the database's prefabs.
-		foreach (string p in new[] { "Props/armchair", "Props/lamp", "Props/teapot", "Props/cupcake", "Outfits/hazelHat01", "Outfits/hazelDress01" })
-			if (Resources.Load(p) == null)
-				Host.RegisterPrefab(p, () =>
-				{
-					GameObject g = MenuScene.Obj(p.Substring(p.IndexOf('/') + 1), null, Vector3.zero, p.StartsWith("Outfits") ? typeof(ReparentSkinnedMesh) : typeof(Rigidbody), p.StartsWith("Outfits") ? typeof(SkinnedMeshRenderer) : typeof(ResetPhysicsObject));
-					ReparentSkinnedMesh r = g.GetComponent<ReparentSkinnedMesh>();
-					if (r != null) { r.originalSkinnedMeshToBakeFrom = g.GetComponent<SkinnedMeshRenderer>(); r.m_boneNames = new List<string> { "Hips", "Head" }; }
-					return g;
-				});
 		foreach (string n in new[] { "Dan", "Jack", "Max" })
 			Host.RegisterPrefab("Characters/" + n, () =>
 			{

@@ -10,6 +10,8 @@ public static class MenuScene
 		Host.RegisterScene("GameLaunchScene", 1, Build);
 		Host.RegisterPrefab("UI/Loading Screen", () => LoadingScreen("Loading Screen"));
 		Host.RegisterPrefab("UI/Loading Screen Messy Magic", () => LoadingScreen("Loading Screen Messy Magic"));
+		foreach (string n in new[] { "ClickStarParticles", "HazelPoofChange", "SparkleTap" })
+			Host.RegisterPrefab("Particles/" + n, () => Obj(n, null, Vector3.zero, typeof(ParticleSystem), typeof(ParticleSortingLayer), typeof(EndParticle)));
 	}
 
 	public static GameObject Obj(string name, Transform parent, Vector3 pos, params Type[] comps)
@@ -55,6 +57,22 @@ public static class MenuScene
 		bg.m_hdlrCObj = parents;
 		bg.m_hdlrMethodSigniture = "OnClick";
 		gate.SetActive(false);
+
+		// Menu effects: a spinning star, a pulsing glow, scrolling sparkles, a tap sparkle, a bracelet to press,
+		// Hazel's poof, a title and a fade panel that hide when their animation ends, the parents button in the corner.
+		Obj("MenuStar", null, new Vector3(0, 3, 0), typeof(RotateObject)).GetComponent<RotateObject>().angle = 90;
+		Obj("StartGlow", menu.FindChild("StartButton"), new Vector3(-2, 1, 0), typeof(Pulse));
+		Obj("Sparkles", canvas, Vector3.zero, typeof(Image), typeof(AnimateSparkleUV));
+		Obj("SparkleTap", null, Vector3.zero, typeof(SparkleTap)).GetComponent<SparkleTap>().sparkleTap = Resources.Load("Particles/SparkleTap") as GameObject;
+		Obj("Bracelet", null, new Vector3(0, -2, 0), typeof(BoxCollider), typeof(BraceletClickItemController));
+		GameObject hazel = Obj("MenuHazel", null, new Vector3(4, -1, 0), typeof(Animator), typeof(PoofChange));
+		Obj("PoofSpawn", hazel.transform, new Vector3(4, 0, -1));
+		Obj("Title", canvas, Vector3.zero, typeof(Animator), typeof(AnimationComplete));
+		Obj("FadePanel", canvas, Vector3.zero, typeof(Image), typeof(OnFadeOut));
+		LockToFrustum corner = parents.gameObject.AddComponent<LockToFrustum>();
+		corner.AttachCamera = cam.GetComponent<Camera>();
+		corner.HorizSide = LockToFrustum.eHorizSide.Right;
+		corner.VertSide = LockToFrustum.eVertSide.Top;
 	}
 
 	static void Clickable(Transform parent, string id, Vector3 pos, string data)

@@ -77,6 +77,9 @@ public static class Player
 			Collider body = Find(w[2]).GetComponent<Collider>();
 			Host.CollisionEnter(Find(w[1]), new Collision { collider = body, relativeVelocity = body.attachedRigidbody != null ? body.attachedRigidbody.velocity : Vector3.zero });
 			break;
+		case "screen":
+			Host.SetScreen(int.Parse(w[1]), int.Parse(w[2]));
+			break;
 		case "wait":
 			for (int n = Math.Max(1, (int)Math.Ceiling(F(w[1]) / Host.FrameStep - 1e-4)); n > 0; n--)
 			{
@@ -160,12 +163,22 @@ public static class Player
 			s += " bools=" + string.Join(",", an.Bools);
 		if (im != null && im.sprite != null)
 			s += " sprite=" + im.sprite.rect.width + "x" + im.sprite.rect.height;
-		if (go.GetComponent<Camera>() != null)
+		Camera cam = go.GetComponent<Camera>();
+		if (cam != null || go.transform.rotation != Quaternion.identity)
 			s += " rotation=" + go.transform.eulerAngles;
+		if (cam != null)
+			s += " rect=" + cam.rect + " fov=" + cam.fieldOfView.ToString("0.0", CultureInfo.InvariantCulture);
+		if (go.transform.localScale != Vector3.one)
+			s += " scale=" + go.transform.localScale;
+		if (im != null && im.material.GetVector("_Offset") != Vector4.zero)
+			s += " _Offset=" + im.material.GetVector("_Offset");
 		Renderer rd = go.GetComponent<Renderer>();
 		Texture tx = rd != null && rd.sharedMaterial != null ? rd.sharedMaterial.mainTexture : null;
 		if (rd != null && rd.sharedMaterial != null)
 			s += " material=" + rd.sharedMaterial.name + (tx == null ? "" : " texture=" + (string.IsNullOrEmpty(tx.name) ? tx.width + "x" + tx.height : tx.name));
+		ParticleSystem ps = go.GetComponent<ParticleSystem>();
+		if (ps != null)
+			s += " playing=" + ps.isPlaying + (rd != null ? " sortingLayer=" + rd.sortingLayerName : "");
 		return s;
 	}
 
@@ -208,7 +221,9 @@ public static class Player
 		foreach (GameObject go in Resources.FindObjectsOfTypeAll<GameObject>())
 			if (go.name == name)
 				return go;
-		return null;
+		int slash = name.LastIndexOf('/');
+		Transform child = slash > 0 && Find(name.Substring(0, slash)) != null ? Find(name.Substring(0, slash)).transform.FindChild(name.Substring(slash + 1)) : null;
+		return child != null ? child.gameObject : null;
 	}
 
 	/// <summary>What a UI button or an animation event does: call the method on the object's behaviours.</summary>

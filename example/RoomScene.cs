@@ -45,7 +45,7 @@ public static partial class RoomScene
 		room.GetComponent<BoxCollider>().size = new Vector3(60, 40, 0.01f);
 		room.GetComponent<EditorMoveItemController>().m_scrollUpEverySec = 0.5f;
 		MenuScene.Obj("Floor", room.transform, new Vector3(0, 1, 12), typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(80, 50, 0.1f);
-		Zone(room.transform, "LargePropZone", "Large Prop", new Vector3(-5, -1, 0), 2);
+		Zone(room.transform, "LargePropZone", "Large Prop", new Vector3(-5, -1, 0), 4);
 		Zone(room.transform, "MediumPropZone", "Medium Prop", new Vector3(0, -1, 0), 2);
 		Zone(room.transform, "SmallPropZone", "Small Prop", new Vector3(5, -1, 0), 2);
 		Zone(room.transform, "CharacterZone", "Character", new Vector3(0, -3.5f, 0), 2);

@@ -54,7 +54,7 @@ public static partial class RoomScene
 		pet.m_waypointList = waypoints;
 		pet.m_targetWaypoint = waypoints[0];
 		pet.m_locomoationAnimationName = "Walk";
-		Pet(room, "Seven", new Vector3(8, -3, 3));
+		Pet(room, "Seven", new Vector3(8, -3, 3), typeof(PetWayPointAI)).GetComponent<PetWayPointAI>().m_waypointList = new List<SphereCollider>();
 
 		Transform camera = Camera.main.transform;
 		HTManager ht = MenuScene.Obj("HTManager", null, Vector3.zero, typeof(HTManager)).GetComponent<HTManager>();

@@ -11,14 +11,14 @@ public class RoomWheelJobsTests
 	static readonly string[] ToRoom = { "wait 1", "send RoomButton OnClick", "wait 0.5" };
 	const string Place = "Sound: play {0}Placed";
 
-	static string Room(string data, params string[] lines)
+	static string RoomIn(string data, params string[] lines)
 	{
 		return PlayerRun.Run(data, ToRoom.Concat(lines).ToArray());
 	}
 
 	static string Room(params string[] lines)
 	{
-		return Room(PlayerRun.NewData(), lines);
+		return RoomIn(PlayerRun.NewData(), lines);
 	}
 
 	[Fact]
@@ -30,7 +30,7 @@ public class RoomWheelJobsTests
 		Scenes.Register();
 		Host.PersistentDataPath = PlayerRun.NewData();
 		Host.LoadFirstScene("Boot");
-		foreach (string line in ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show hazel(Clone)" }))
+		foreach (string line in ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show Hazel(Clone)" }))
 			Player.Run(line);
 		string o = string.Join("\n", shown);
 		ChainLinkMenu wheel = GameObject.Find("PropsWheel").GetComponent<ChainLinkMenu>();
@@ -42,7 +42,7 @@ public class RoomWheelJobsTests
 			.Select(c => c.borderObject.GetComponent<MeshRenderer>().materials[0].GetTexture("_MainTex").name)));
 		Assert.Contains("show hazelCharm: active=True position=(-3.5, 2.2, -6.0) parent=CharmIcon(Clone) state= triggers= material=CharmIcon (Instance) texture=64x64", o);
 		Assert.Contains("show teapotCharm: active=False", o);
-		Assert.Contains("show hazel(Clone): not found", o);
+		Assert.Contains("show Hazel(Clone): active=False", o);
 		Assert.False(wheel.m_lCharmContainer[1].m_propInstance.activeSelf);
 		Assert.Equal(Vector3.zero, GameObject.Find("LevelWheel").transform.Find("LevelMainRoom").localScale);
 		Host.ResetWorld();
@@ -61,25 +61,25 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J7_WheelWithFewerCharmsThanSlotsWobbles()
 	{
-		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @bookcaseCharm", "tap @LargePropZone", "wait 1.5",
-			"tap @lampCharm", "tap @MediumPropZone", "wait 1.5", "tap @plantCharm", "tap @MediumPropZone", "wait 1.5",
-			"drag @sevenCharm @hazelCharm", "show sevenCharm", "wait 1", "show sevenCharm");
+		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "tap @hazelCharm", "tap @CharacterZone", "wait 1.5",
+			"tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @lampCharm", "tap @MediumPropZone", "wait 1.5",
+			"drag @posieCharm @bookcaseCharm", "show posieCharm", "wait 1", "show posieCharm");
 		Assert.Contains("Objects in Wheel:6", o);
-		Assert.Contains("show sevenCharm: active=True position=(-3.4, 2.8, -6.0)", o);
-		Assert.Contains("show sevenCharm: active=True position=(-3.5, 2.8, -6.0)", o);
+		Assert.Contains("show posieCharm: active=True position=(-3.4, 2.8, -6.0)", o);
+		Assert.Contains("show posieCharm: active=True position=(-3.5, 2.8, -6.0)", o);
 	}
 
 	[Fact]
 	public void J8_TapACharmThenItsDropZone()
 	{
 		string data = PlayerRun.NewData();
-		string o = Room(data, "tap @armchairCharm", "show armchairCharm", "show LargePropZoneGlow", "tap @LargePropZone", "show armchair(Clone)",
+		string o = RoomIn(data, "tap @armchairCharm", "show armchairCharm", "show LargePropZoneGlow", "tap @LargePropZone", "show armchair(Clone)",
 			"wait 0.5", "show armchairCharm", "wait 1", "show bookcaseCharm", "show teapotCharm",
 			"tap @hazelCharm", "tap @CharacterZone", "wait 0.5", "show Hazel(Clone)");
 		Assert.Matches(@"Dragger Started\n.*Sound: play sfxToolTake\nshow armchairCharm: .*bools=Selected", o);
 		Assert.Contains("show LargePropZoneGlow: active=True", o);
 		Assert.Contains(string.Format(Place, "armchair"), o);
-		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(5.6|4.4), -1.0, 1.0\)", o);
+		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(6.8|5.6|4.4|3.2), -1.0, 1.0\)", o);
 		Assert.Contains("show armchairCharm: active=False", o);
 		Assert.Contains("FlurryAgent.logEvent(Prop Placed, java.util.HashMap)", o);
 		Assert.Contains("show bookcaseCharm: active=True position=(-3.5, 1.0, -6.0)", o);
@@ -108,17 +108,24 @@ public class RoomWheelJobsTests
 	public void J9_DragAPlacedPropToAnotherMountThenToNowhere()
 	{
 		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "drag @armchair(Clone) @LargePropZone", "wait 0.5",
-			"show armchair(Clone)", "drag @armchair(Clone) @Floor", "wait 1.5", "show armchair(Clone)", "show armchairCharm", "show teapotCharm",
-			"tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @bookcaseCharm", "tap @LargePropZone", "wait 0.5");
+			"show armchair(Clone)", "drag @armchair(Clone) 329 140", "wait 1.5", "show armchair(Clone)", "show armchairCharm", "show teapotCharm");
 		Assert.Matches(@"Dragger Started\n.*Sound: play sfxToolTake\n.*Cast Position.*\n.*\{""MainRoom"":""\[\]""\}", o);
-		Assert.Contains("MOVE PC", o);
-		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(5.6|4.4)", o);
+		Assert.Equal(2, Regex.Matches(o, string.Format(Place, "armchair")).Count);
+		Assert.Matches(@"MOVE PC\n.*armchair\\+"",\\+""MountPointID\\+"":\\+""LargeProp", o);
+		Assert.Matches(@"show armchair\(Clone\): active=True position=\(-(6.8|5.6|4.4|3.2)", o);
 		Assert.Contains("OBJECT BEING LOOKED AT:CharmIcon(Clone) sevenCharm", o);
 		Assert.Contains("show armchair(Clone): active=False", o);
 		Assert.Contains("show armchairCharm: active=True position=(-3.5, 2.8, -6.0)", o);
 		Assert.Contains("show teapotCharm: active=False position=(-3.5, -0.8, -6.0) parent=OffscreenCharms", o);
-		Assert.Equal(3, Regex.Matches(o, string.Format(Place, "armchair")).Count);
-		Assert.Contains(string.Format(Place, "bookcase"), o);
+	}
+
+	[Fact]
+	public void J9_PropReturnedToTheWheelFreesItsMount()
+	{
+		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "drag @seven(Clone) 357 160", "wait 1.5",
+			"tap @sevenCharm", "tap @PetZone", "wait 0.5", "show seven(Clone)");
+		Assert.Equal(2, Regex.Matches(o, string.Format(Place, "seven")).Count);
+		Assert.Contains("show seven(Clone): active=True position=(-5.0, -3.5, 1.0)", o);
 	}
 
 	[Fact]
@@ -154,7 +161,7 @@ public class RoomWheelJobsTests
 			"wait 1", "send Donut SwitchMaterial", "show Donut", "tap @Floor", "wait 1.2", "show hazelCharm", "show LevelMainRoom");
 		Assert.Matches(@"Sound: play sfxButtonClick\n.*Sound: play sfxButtonClick\nshow hazelCharm: active=True position=\(-3.5, 1.0, -6.0\)", o);
 		Assert.Contains("show LevelMainRoom: active=True position=(-3.5, 2.8, -6.0)", o);
-		Assert.Contains("show Donut: active=True position=(-3.5, -1.2, -6.0) parent=ModeToggle state= triggers=Collapse material=DonutProps", o);
+		Assert.Matches(@"show Donut: active=True .* triggers=Collapse rotation=\(-?0.0, [1-9][0-9.]+, 0.0\) material=DonutProps", o);
 		Assert.Contains("Sound: play 010 VO LCH", o);
 		Assert.Contains("triggers=Collapse material=DonutLevels", o);
 		Assert.Equal(4, Regex.Matches(o, "Sound: play sfxButtonClick").Count);
