@@ -11,7 +11,8 @@ public static class EditorScene
 		foreach (string n in new[] { "Dan", "Jack", "Max" })
 			Host.RegisterPrefab("Characters/" + n, () =>
 			{
-				GameObject c = MenuScene.Obj(n, null, new Vector3(-7, 1, 0), typeof(BoxCollider), typeof(Rigidbody), typeof(ResetPhysicsObject));
+				GameObject c = MenuScene.Obj(n, null, new Vector3(-7, 1, 0), typeof(BoxCollider), typeof(Rigidbody), typeof(ResetPhysicsObject), typeof(RigidBodyProperties));
+				c.GetComponent<RigidBodyProperties>().m_centerOfMass = new Vector3(0, -0.5f, 0);
 				c.tag = "Player";
 				return c;
 			});

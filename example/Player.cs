@@ -154,6 +154,8 @@ public static class Player
 		Rigidbody rb = go.GetComponent<Rigidbody>();
 		if (rb != null)
 			s += " velocity=" + rb.velocity + " constraints=" + rb.constraints;
+		if (rb != null && rb.centerOfMass != Vector3.zero)
+			s += " centerOfMass=" + rb.centerOfMass;
 		if (go.layer != 0)
 			s += " layer=" + go.layer;
 		UnityEngine.UI.ScrollRect sr = go.GetComponent<UnityEngine.UI.ScrollRect>();

@@ -37,6 +37,7 @@ public static partial class RoomScene
 		for (int i = 0; i < 4; i++)
 			ir.Backgrounds[i] = new Material((Shader)null) { name = ((CharmColorEnum)i) + "Background" };
 		ir.Offesets = new IconOffest[0];
+		MenuScene.Obj("CharmIconPreview", null, Vector3.zero, typeof(CharmIconRenderer));
 
 		GameObject room = MenuScene.Obj("Room", null, Vector3.zero, typeof(BoxCollider), typeof(EditorClickItemController),
 			typeof(EditorMoveItemController), typeof(BroadcastNUMessageUIEvents));

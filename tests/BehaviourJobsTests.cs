@@ -62,11 +62,11 @@ public class BehaviourJobsTests
 	[Fact]
 	public void J25_EditorPhysicsScripts()
 	{
-		// The hill pushes a Player body; its sparkles play on a collision only after 2 s of play, not in edit mode.
-		string o = Run("wait 0.1", "send EditorButton OnClick", "wait 0.5", "send JackButton OnClick", "wait 0.1", "collide Hill Jack",
-			"show Jack", "show HillSparkles", "wait 2", "collide Hill Jack", "show HillSparkles",
-			"send EditLevelButton OnClick", "wait 3", "collide Hill Jack", "show HillSparkles");
-		Assert.Matches(@"HILL ENTERED\n.*FORCE APPLIED\nshow Jack: .*velocity=\(0\.0, 0\.5, 2\.0\)", o);
+		// The character's centre of mass is set; the hill pushes a Player body; its sparkles play on a collision only after 2 s of play, not in edit mode.
+		string o = Run("wait 0.1", "send EditorButton OnClick", "wait 0.5", "collide Hill \"Dan(Clone)\"",
+			"show \"Dan(Clone)\"", "show HillSparkles", "wait 2", "collide Hill \"Dan(Clone)\"", "show HillSparkles",
+			"send EditLevelButton OnClick", "wait 3", "collide Hill \"Dan(Clone)\"", "show HillSparkles");
+		Assert.Matches(@"HILL ENTERED\n.*FORCE APPLIED\nshow Dan\(Clone\): .*velocity=\(0\.0, 0\.5, 2\.0\).*centerOfMass=\(0\.0, -0\.5, 0\.0\)", o);
 		Assert.Matches(@"HillSparkles: .*playing=False\n(.*\n)*.*HillSparkles: .*playing=True\n(.*\n)*.*HillSparkles: .*playing=False", o);
 	}
 
@@ -74,9 +74,10 @@ public class BehaviourJobsTests
 	public void J25_EventScripts()
 	{
 		string o = Run("wait 0.1", "send BabyGate ToggleActive", "show BabyGate", "send BabyGate ToggleActive", "show BabyGate",
-			"send Title OnAnimationComplete", "send FadePanel OnFadeOutComplete", "show Title", "show FadePanel");
+			"send Title OnAnimationComplete", "send FadePanel OnFadeOutComplete", "show Title", "show FadePanel", "send RoomButton OnClick", "wait 0.5", "key Space", "wait 0.1");
 		Assert.Matches(@"BabyGate: active=True.*\n(.*\n)*show BabyGate: active=False", o);
 		Assert.Contains("show Title: active=False", o);
 		Assert.Contains("show FadePanel: active=False", o);
+		Assert.Contains("Rendering the icon.", o);
 	}
 }

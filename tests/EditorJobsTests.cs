@@ -124,11 +124,11 @@ public class EditorJobsTests
 			"send MaxButton OnClick", "send BackButton OnClick", "send EditorButton OnClick", "show Max(Clone)",
 			"send LilyButton OnClick", "send BackButton OnClick", "send EditorButton OnClick", "show Dan(Clone)", "show Lily(Clone)");
 		Assert.Contains("Character Selected:Jack", o);
-		Assert.Contains("show Jack(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None layer=2", o);
+		Assert.Contains("show Jack(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None centerOfMass=(0.0, -0.5, 0.0) layer=2", o);
 		Assert.Contains("show Jack(Clone): not found", o);
-		Assert.Contains("show Max(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None layer=2", o);
+		Assert.Contains("show Max(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None centerOfMass=(0.0, -0.5, 0.0) layer=2", o);
 		Assert.Contains("Character Selected:Lily", o);
-		Assert.Contains("show Dan(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None layer=2", o);
+		Assert.Contains("show Dan(Clone): active=True position=(-7.0, 1.0, 0.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=None centerOfMass=(0.0, -0.5, 0.0) layer=2", o);
 		Assert.Contains("show Lily(Clone): not found", o);
 	}
 }
