@@ -39,12 +39,6 @@ namespace Prime31
 		{
 			Debug.Log("FacebookAndroid.reauthorizeWithPublishPermissions(" + string.Join(", ", permissions) + ", " + audience + ")");
 		}
-
-		public static void logout()
-		{
-			Debug.Log("FacebookAndroid.logout()");
-			s_sessionValid = false;
-		}
 	}
 
 	public class Facebook
@@ -93,12 +87,6 @@ namespace Prime31
 		public static void postStatusUpdate(string status, byte[] image)
 		{
 			Debug.Log("TwitterAndroid.postStatusUpdate: \"" + status + "\", PNG " + image.Length + " bytes");
-		}
-
-		public static void logout()
-		{
-			Debug.Log("TwitterAndroid.logout()");
-			s_loggedIn = false;
 		}
 	}
 }
