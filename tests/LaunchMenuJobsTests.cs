@@ -11,12 +11,7 @@ public class LaunchMenuJobsTests
 	// In-process run of the player's lines where the input depends on what the game shows (J3, J4).
 	static List<string> StartInProcess()
 	{
-		List<string> shown = new List<string>();
-		Player.Output = shown.Add;
-		Host.ResetWorld();
-		Scenes.Register();
-		Host.PersistentDataPath = PlayerRun.NewData();
-		Host.LoadFirstScene("Boot");
+		List<string> shown = PlayerRun.InProcess();
 		Player.Run("wait 0.5");
 		return shown;
 	}

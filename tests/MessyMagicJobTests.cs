@@ -33,10 +33,7 @@ public class MessyMagicJobTests
 	[Fact]
 	public void J21_CastCountingStarSplitAndStarDecay()
 	{
-		Host.ResetWorld();
-		Scenes.Register();
-		Host.PersistentDataPath = PlayerRun.NewData();
-		Host.LoadFirstScene("Boot");
+		PlayerRun.InProcess();
 		Player.Run("wait 0.5");
 		Player.Run("send MessyMagicButton OnClick");
 		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();

@@ -1,8 +1,10 @@
 // Runs the player as its start command does: input lines on standard input, a persistent-data folder,
 // the printed log back as the result.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,5 +41,17 @@ public static class PlayerRun
 	public static string Run(params string[] lines)
 	{
 		return Run(NewData(), lines);
+	}
+
+	/// <summary>The player in this process from the boot scene, for lines that depend on what the game shows; what it prints is collected.</summary>
+	public static List<string> InProcess()
+	{
+		List<string> shown = new List<string>();
+		Player.Output = shown.Add;
+		Host.ResetWorld();
+		Scenes.Register();
+		Host.PersistentDataPath = NewData();
+		Host.LoadFirstScene("Boot");
+		return shown;
 	}
 }

@@ -24,12 +24,7 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J6_WheelHoldsTheRoomsCharms()
 	{
-		List<string> shown = new List<string>();
-		Player.Output = shown.Add;
-		Host.ResetWorld();
-		Scenes.Register();
-		Host.PersistentDataPath = PlayerRun.NewData();
-		Host.LoadFirstScene("Boot");
+		List<string> shown = PlayerRun.InProcess();
 		foreach (string line in ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show Hazel(Clone)" }))
 			Player.Run(line);
 		string o = string.Join("\n", shown);
