@@ -22,7 +22,7 @@ public static class EditorScene
 	{
 		MenuScene.Obj("Main Camera", null, new Vector3(0, 1, -10), typeof(Camera)).tag = "MainCamera";
 
-		// The editor UI; the panel's cells are initialised with database items as the editor panel does.
+		// The editor UI, shown at load until EditorSceneController starts in play mode; the panel gives its cells their items.
 		Transform canvas = MenuScene.Obj("EditorCanvas", null, Vector3.zero, typeof(Canvas)).transform;
 		GameObject hud = MenuScene.Obj("GamePlayHUD", canvas, Vector3.zero);
 		Button(hud.transform, "EditLevelButton", "GameMode", "EditLevel");
@@ -34,13 +34,12 @@ public static class EditorScene
 		Button(canvas, "MaxButton", "CharacterClicked", "Max");
 		Button(canvas, "LilyButton", "CharacterClicked", "Lily");
 		Button(canvas, "BackButton", "LoadScene", "Menu");
-		GameObject panel = MenuScene.Obj("EditorPanel", editor.transform, new Vector3(0, -3, -1), typeof(BoxCollider), typeof(ScrollRect), typeof(DragViewFromScrollView));
+		GameObject panel = MenuScene.Obj("EditorPanel", editor.transform, new Vector3(0, -3, -1), typeof(BoxCollider), typeof(ScrollRect), typeof(DragViewFromScrollView), typeof(EditorPanelScrollView));
 		panel.GetComponent<BoxCollider>().size = new Vector3(11, 2, 0.1f);
 		panel.GetComponent<DragViewFromScrollView>().m_ScrollRect = panel.GetComponent<ScrollRect>();
-		Cell(panel.transform, "ArmchairCell", -3.5f, "armchair", 2);
-		Cell(panel.transform, "TeapotCell", 0, "teapot", 1);
-		Cell(panel.transform, "OutfitCell", 3.5f, "hazelOutfit01", 1);
-		editor.SetActive(false);
+		EditorPanelScrollView view = panel.GetComponent<EditorPanelScrollView>();
+		view.cells = new[] { Cell(panel.transform, "ArmchairCell", -3.5f, 2), Cell(panel.transform, "TeapotCell", 0, 1), Cell(panel.transform, "OutfitCell", 3.5f, 1) };
+		view.itemIds = new[] { "armchair", "teapot", "hazelOutfit01" };
 
 		// Physics objects: two loose editable bodies and a group of two.
 		Body("Armchair", null, new Vector3(1, 0, 2), "armchair", false);
@@ -95,7 +94,7 @@ public static class EditorScene
 		b.OnClickMessage = msg;
 	}
 
-	static void Cell(Transform panel, string name, float x, string itemId, int amount)
+	static EditorPanelScrollViewCell Cell(Transform panel, string name, float x, int amount)
 	{
 		EditorPanelScrollViewCell cell = MenuScene.Obj(name, panel, new Vector3(x, -3, -1.2f), typeof(RectTransform), typeof(BoxCollider), typeof(EditorPanelScrollViewCell)).GetComponent<EditorPanelScrollViewCell>();
 		cell.GetComponent<BoxCollider>().size = new Vector3(2.4f, 1.8f, 0.1f);
@@ -104,7 +103,7 @@ public static class EditorScene
 		cell.amountLabel = MenuScene.Obj(name + "Amount", cell.transform, cell.transform.position, typeof(Text)).GetComponent<Text>();
 		cell.AmountAvailableIcon = MenuScene.Obj(name + "Badge", cell.transform, cell.transform.position, typeof(Image)).GetComponent<Image>();
 		cell.availableAmount = amount;
-		cell.Initialize(NUSingleton<NUItemDatabase>.Instance.GetItemById(itemId));
+		return cell;
 	}
 
 	static void Body(string name, Transform parent, Vector3 pos, string itemId, bool grouped)

@@ -35,7 +35,7 @@ public static class MenuScene
 		cam.tag = "MainCamera";
 		cam.GetComponent<MenuCameraController>().m_cameraAnimator = cam.GetComponent<Animator>();
 
-		Transform menu = Obj("Menu", null, Vector3.zero, typeof(EditorClickItemController)).transform;
+		Transform menu = Obj("Menu", null, Vector3.zero, typeof(BraceletClickItemController), typeof(EditorClickItemController)).transform;
 		Clickable(menu, "StartButton", new Vector3(-2, 1, 0), "");
 		Clickable(menu, "LevelButton", new Vector3(2, 1, 0), "MainRoom");
 		Obj("GameMenuController", null, Vector3.zero, typeof(GameMenuController)).GetComponent<GameMenuController>().m_gameName = "MessyMagic";

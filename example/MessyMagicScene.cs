@@ -80,8 +80,9 @@ public static class MessyMagicScene
 		Obj("ExplodeEnd", cauldron.transform, new Vector3(0, -1, 1)).SetActive(false);
 		Obj("Cauldron Bubbles", cauldron.transform, new Vector3(0, -1, 1));
 
-		// Taps reach MagicMessyMe.CastMagic through the room root's EditorClickItemController.
-		GameObject room = Obj("Room", null, Vector3.zero, typeof(EditorClickItemController));
+		// Taps reach MagicMessyMe.CastMagic through the room root's EditorClickItemController, on the press its
+		// BraceletClickItemController takes.
+		GameObject room = Obj("Room", null, Vector3.zero, typeof(BraceletClickItemController), typeof(EditorClickItemController));
 		List<GameObject> objects = new List<GameObject>();
 		string[] names = { "Lamp", "Armchair", "Teapot" };
 		for (int i = 0; i < names.Length; i++)

@@ -42,6 +42,9 @@ public static class Player
 			Vector2 a = Point(w, 1), b = Point(w, w[1].StartsWith("@") ? 2 : 3);
 			Host.PointerDown(a);
 			Host.Step();
+			// The engine begins a drag a few pixels from the press.
+			Host.PointerMove(a + (b - a).normalized * 6);
+			Host.Step();
 			for (int i = 1; i <= 10; i++)
 			{
 				Host.PointerMove(Vector2.Lerp(a, b, i / 10f));
@@ -241,9 +244,16 @@ public static class Player
 					continue;
 				object[] args = arg == null ? new object[ps.Length] : new object[] { ps[0].ParameterType.IsEnum
 					? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, CultureInfo.InvariantCulture) };
-				object r = m.Invoke(mb, args);
-				if (r is System.Collections.IEnumerator)
-					mb.StartCoroutine((System.Collections.IEnumerator)r);
+				try
+				{
+					object r = m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
+					if (r is System.Collections.IEnumerator)
+						mb.StartCoroutine((System.Collections.IEnumerator)r);
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
 				break;
 			}
 		}

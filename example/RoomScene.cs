@@ -74,7 +74,7 @@ public static partial class RoomScene
 				typeof(ChainLinkObject), typeof(CharmIconAnimation))).GetComponent<ChainLinkObject>());
 
 		ModeToggle dial = MenuScene.Obj("ModeToggle", null, new Vector3(-3.5f, -1.2f, -6), typeof(ModeToggle)).GetComponent<ModeToggle>();
-		dial.SpinRate = new AnimationCurve();
+		dial.SpinRate = Linear();
 		dial.Level = levels;
 		dial.Props = props;
 		dial.ClickSound = Resources.Load<AudioClip>("Sound/sfxButtonClick");
@@ -93,9 +93,14 @@ public static partial class RoomScene
 	static GameObject Animated(GameObject go)
 	{
 		CharmIconAnimation a = go.GetComponent<CharmIconAnimation>();
-		a.CollapseHorizontal = new AnimationCurve();
-		a.CollapseVertical = new AnimationCurve();
+		a.CollapseHorizontal = Linear();
+		a.CollapseVertical = Linear();
 		return go;
+	}
+
+	static AnimationCurve Linear()
+	{
+		return new AnimationCurve(new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1));
 	}
 
 	// A wheel slot's charm: the slot link, and under it the charm (collider, icon, animator) and its border.

@@ -138,7 +138,7 @@ public class EditorClickItemController : MonoBehaviour , IPointerUpHandler
             // Tapping a dressed character outside placement cycles its outfit.
             ClothingMountPointController cmpc = hit.collider.gameObject.GetComponent<ClothingMountPointController>();
 
-            if (cmpc)
+            if (cmpc && (!isSelected || m_ObjectBeingDragged == null))
             {
                 cmpc.EquipRandomOutfit();
             }

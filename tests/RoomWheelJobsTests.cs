@@ -90,13 +90,16 @@ public class RoomWheelJobsTests
 	public void J8_TapWithoutADropZoneCancelsAndAnotherCharmSwitches()
 	{
 		string o = Room("tap @armchairCharm", "tap @MediumPropZone", "show armchairCharm", "show armchair(Clone)", "wait 1",
-			"tap @lampCharm", "tap @hazelCharm", "show lampCharm", "show MediumPropZoneGlow", "show CharacterZoneGlow", "show hazelCharm");
+			"tap @lampCharm", "tap @hazelCharm", "show lampCharm", "show MediumPropZoneGlow", "show CharacterZoneGlow", "show hazelCharm",
+			"tap @Character", "tap @armchairCharm", "show armchairCharm");
 		Assert.Matches(@"HitTransform: Floor\n.*\n.*\n.*Sound: play sfxToolReplace\nshow armchairCharm: active=True position=\(-3.5, 1.0, -6.0\) parent=CharmIcon\(Clone\) state= triggers= material", o);
 		Assert.Contains("show armchair(Clone): active=False", o);
 		Assert.Contains("show lampCharm: active=True position=(-3.5, -0.2, -6.0) parent=CharmIcon(Clone) state= triggers= material", o);
 		Assert.Contains("show MediumPropZoneGlow: active=False", o);
 		Assert.Contains("show CharacterZoneGlow: active=True", o);
 		Assert.Contains("show hazelCharm: active=True position=(-3.5, 2.2, -6.0) parent=CharmIcon(Clone) state= triggers= bools=Selected", o);
+		// A character charm on the dress-up character throws in the game's code: logged, and the next tap still picks.
+		Assert.Matches(@"Error: System.NullReferenceException(.*\n)*.*Dragger Started\n(.*\n)*show armchairCharm: .*bools=Selected", o);
 	}
 
 	[Fact]
@@ -117,7 +120,7 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J9_PropReturnedToTheWheelFreesItsMount()
 	{
-		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "drag @seven(Clone) 357 160", "wait 1.5",
+		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "drag @seven(Clone) 640 650", "wait 1.5",
 			"tap @sevenCharm", "tap @PetZone", "wait 0.5", "show seven(Clone)");
 		Assert.Equal(2, Regex.Matches(o, string.Format(Place, "seven")).Count);
 		Assert.Contains("show seven(Clone): active=True position=(-5.0, -3.5, 1.0)", o);
@@ -136,13 +139,13 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J11_OutfitCharmDressesTheCharacter()
 	{
-		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "tap @hazelOutfit01Charm", "tap @Character", "wait 1.2",
+		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "tap @hazelOutfit01Charm", "tap @Character", "wait 2",
 			"show HatSocket", "show DressSocket", "show HairSocket", "show hazelOutfit01Charm",
-			"tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show HatSocket", "show DressSocket",
+			"tap @Character", "wait 1.2", "tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show HatSocket", "show DressSocket",
 			"tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show DressSocket");
 		Assert.Matches(@"Equiping: hat\n.*Baking Added:Hips.*\n.*Baking Added:Spine.*\n.*Baking Added:Head.*\n.*Equiping: dress", o);
-		Assert.Contains("Sound: play sfxToolReplace", o);
-		Assert.Matches(@"show HatSocket: active=False.*\nshow DressSocket: active=False.*\nshow HairSocket: active=True", o);
+		// The placing tap doesn't cycle: 2 s later the charm's outfit is still on.
+		Assert.Matches(@"Sound: play sfxToolReplace\n.*\nshow HatSocket: active=False.*\nshow DressSocket: active=False.*\nshow HairSocket: active=True", o);
 		Assert.Contains("show hazelOutfit01Charm: active=True position=(-3.5, 2.8, -6.0)", o);
 		Assert.Matches(@"Equiping: hair\n(.*\n){3}.*Equiping: pants\n(.*\n){3}.*Equiping: hat\n", o);
 		Assert.Matches(@"show hazelHair02\(Clone\): active=True .*parent=Sockets\nshow HatSocket: active=False.*\nshow DressSocket: active=True", o);

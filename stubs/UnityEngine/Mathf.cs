@@ -152,7 +152,7 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys != null && keys.Length > 0 ? keys : new[] { new Keyframe(0, 0, 1, 1), new Keyframe(1, 1, 1, 1) }; }
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
 		public int length { get { return keys.Length; } }
 		public float Evaluate(float t)
 		{

@@ -49,7 +49,8 @@ namespace UnityEngine.EventSystems
 	}
 
 	// Called by Host.PointerDown/PointerMove/PointerUp/Scroll. Each interface's handler is the first object
-	// from the given object up through its parents with an active, enabled component having it.
+	// from the given object up through its parents with an active, enabled component having it. An exception
+	// from a handler is logged, as the engine does, and the dispatch goes on.
 	internal static class PointerDispatch
 	{
 		static PointerEventData s_Data;
@@ -62,7 +63,8 @@ namespace UnityEngine.EventSystems
 				if (c is T && (!(c is Behaviour) || ((Behaviour)c).enabled))
 				{
 					any = true;
-					if (f != null) f((T)(object)c);
+					try { if (f != null) f((T)(object)c); }
+					catch (Exception e) { Debug.LogException(e); }
 				}
 			return any;
 		}
@@ -93,9 +95,10 @@ namespace UnityEngine.EventSystems
 			return r;
 		}
 
+		// Up goes to the press target alone: the down handler found on press, else the click handler.
 		static void Release(PointerEventData e)
 		{
-			Run<IPointerUpHandler>(Find<IPointerUpHandler>(e.rawPointerPress), h => h.OnPointerUp(e));
+			Run<IPointerUpHandler>(e.pointerPress, h => h.OnPointerUp(e));
 		}
 
 		internal static void Down(Vector2 screen)
@@ -132,7 +135,7 @@ namespace UnityEngine.EventSystems
 			if (e == null) return;
 			s_Data = null;
 			GameObject click = Find<IPointerClickHandler>(Cast(e, screen).gameObject);
-			if (e.rawPointerPress != null) Release(e);
+			Release(e);
 			if (e.eligibleForClick && e.pointerPress != null && e.pointerPress == click) Run<IPointerClickHandler>(click, h => h.OnPointerClick(e));
 			e.eligibleForClick = false; e.pointerPress = null; e.rawPointerPress = null;
 			if (e.dragging) Run<IEndDragHandler>(e.pointerDrag, h => h.OnEndDrag(e));
