@@ -40,17 +40,9 @@ public static class MessyMagicScene
 		return new GameObject(name, typeof(ParticleSystem), typeof(EndParticle));
 	}
 
-	static GameObject Obj(string name, Transform parent, Vector3 pos, params Type[] comps)
-	{
-		GameObject g = new GameObject(name, comps);
-		g.transform.SetParent(parent);
-		g.transform.position = pos;
-		return g;
-	}
-
 	static GameObject Box(string name, Transform parent, Vector3 pos, Vector3 scale, params Type[] comps)
 	{
-		GameObject g = Obj(name, parent, pos, comps);
+		GameObject g = MenuScene.Obj(name, parent, pos, comps);
 		g.transform.localScale = scale;
 		g.AddComponent<MeshRenderer>().sharedMaterial = new Material(Shader.Find("Custom/MagicSwirl"));
 		return g;
@@ -60,29 +52,29 @@ public static class MessyMagicScene
 	{
 		GameObject good = Resources.Load("Particles/SpellTrailGood") as GameObject;
 
-		GameObject hazel = Obj("HazelMagicalMayhem", null, new Vector3(0, 0, 3), typeof(HazelMovement));
+		GameObject hazel = MenuScene.Obj("HazelMagicalMayhem", null, new Vector3(0, 0, 3), typeof(HazelMovement));
 		HazelMovement move = hazel.GetComponent<HazelMovement>();
 		move.walkArea = Box("WalkArea", null, new Vector3(0, 0, 3), new Vector3(8, 2, 3));
-		GameObject model = Obj("Hazel", hazel.transform, hazel.transform.position, typeof(Animator), typeof(CastSpell));
+		GameObject model = MenuScene.Obj("Hazel", hazel.transform, hazel.transform.position, typeof(Animator), typeof(CastSpell));
 		CastSpell cast = model.GetComponent<CastSpell>();
 		cast.spell = good;
-		cast.source = Obj("Wand", model.transform, new Vector3(0.4f, 1, 3));
+		cast.source = MenuScene.Obj("Wand", model.transform, new Vector3(0.4f, 1, 3));
 
-		GameObject cam = Obj("Main Camera", null, new Vector3(0, 1, -10), typeof(Camera), typeof(AudioSource));
+		GameObject cam = MenuScene.Obj("Main Camera", null, new Vector3(0, 1, -10), typeof(Camera), typeof(AudioSource));
 		cam.tag = "MainCamera";
 		CameraTracking track = cam.AddComponent<CameraTracking>();
 		track.target = hazel;
-		track.camLeft = Obj("CamLeft", null, new Vector3(-1, 1, -10)).transform;
-		track.camRight = Obj("CamRight", null, new Vector3(1, 1, -10)).transform;
+		track.camLeft = MenuScene.Obj("CamLeft", null, new Vector3(-1, 1, -10)).transform;
+		track.camRight = MenuScene.Obj("CamRight", null, new Vector3(1, 1, -10)).transform;
 
-		GameObject cauldron = Obj("CauldronPropExplode", null, new Vector3(0, -1.5f, 1));
-		Obj("Explode", cauldron.transform, new Vector3(0, -1, 1)).SetActive(false);
-		Obj("ExplodeEnd", cauldron.transform, new Vector3(0, -1, 1)).SetActive(false);
-		Obj("Cauldron Bubbles", cauldron.transform, new Vector3(0, -1, 1));
+		GameObject cauldron = MenuScene.Obj("CauldronPropExplode", null, new Vector3(0, -1.5f, 1));
+		MenuScene.Obj("Explode", cauldron.transform, new Vector3(0, -1, 1)).SetActive(false);
+		MenuScene.Obj("ExplodeEnd", cauldron.transform, new Vector3(0, -1, 1)).SetActive(false);
+		MenuScene.Obj("Cauldron Bubbles", cauldron.transform, new Vector3(0, -1, 1));
 
 		// Taps reach MagicMessyMe.CastMagic through the room root's EditorClickItemController, on the press its
 		// BraceletClickItemController takes.
-		GameObject room = Obj("Room", null, Vector3.zero, typeof(BraceletClickItemController), typeof(EditorClickItemController));
+		GameObject room = MenuScene.Obj("Room", null, Vector3.zero, typeof(BraceletClickItemController), typeof(EditorClickItemController));
 		List<GameObject> objects = new List<GameObject>();
 		string[] names = { "Lamp", "Armchair", "Teapot" };
 		for (int i = 0; i < names.Length; i++)
@@ -95,15 +87,15 @@ public static class MessyMagicScene
 			p.goodParticle = s_goodMagic;
 			p.badParticle = s_badMagic;
 			p.spawnPoint = o;
-			GameObject star = Obj(names[i] + " Star", o.transform, o.transform.position + new Vector3(0, 1.5f, 0), typeof(MeshRenderer), typeof(Animator));
+			GameObject star = MenuScene.Obj(names[i] + " Star", o.transform, o.transform.position + new Vector3(0, 1.5f, 0), typeof(MeshRenderer), typeof(Animator));
 			m.progressStar = star.AddComponent<StarObjectBehavior>();
 			m.progressStar.scale = 0.1f;
-			Obj("StarFilled", star.transform, star.transform.position, typeof(Pulse));
-			Obj("StarFill", Obj("Canvas", star.transform, star.transform.position, typeof(Canvas)).transform, star.transform.position, typeof(Image));
+			MenuScene.Obj("StarFilled", star.transform, star.transform.position, typeof(Pulse));
+			MenuScene.Obj("StarFill", MenuScene.Obj("Canvas", star.transform, star.transform.position, typeof(Canvas)).transform, star.transform.position, typeof(Image));
 			objects.Add(o);
 		}
 		GameObject last = Box("Bookcase", room.transform, new Vector3(6, 0, 1), new Vector3(1, 2, 1));
-		GameObject explode = Obj("Explode", last.transform, new Vector3(6, 1, 1), typeof(Deactivate));
+		GameObject explode = MenuScene.Obj("Explode", last.transform, new Vector3(6, 1, 1), typeof(Deactivate));
 		explode.GetComponent<Deactivate>().duration = 2f;
 		CreateParticle create = explode.AddComponent<CreateParticle>();
 		create.particleName = "SpellTrailBad";
@@ -114,9 +106,9 @@ public static class MessyMagicScene
 		GameObject bounds = Box("SpellBounds", null, new Vector3(0, 1, 0), new Vector3(14, 6, 6), typeof(RoomObjects));
 		bounds.GetComponent<RoomObjects>().roomObjects = objects.ToArray();
 
-		GameObject game = Obj("HazelMemoryGameController", null, Vector3.zero, typeof(HazelMemoryGameController));
+		GameObject game = MenuScene.Obj("HazelMemoryGameController", null, Vector3.zero, typeof(HazelMemoryGameController));
 		HazelMemoryGameController ctrl = game.GetComponent<HazelMemoryGameController>();
-		GameObject ui = Obj("MessyMagicUI", game.transform, Vector3.zero, typeof(Animator), typeof(MessyMagic2DUI));
+		GameObject ui = MenuScene.Obj("MessyMagicUI", game.transform, Vector3.zero, typeof(Animator), typeof(MessyMagic2DUI));
 		ctrl.uiAnim = ui.GetComponent<Animator>();
 		MessyMagic2DUI ui2D = ui.GetComponent<MessyMagic2DUI>();
 		ui2D.Star1 = s_stars[0];
@@ -124,10 +116,10 @@ public static class MessyMagicScene
 		ui2D.Star10 = s_stars[2];
 		ui2D.Star100 = s_stars[3];
 		ui2D.Star1000 = s_stars[4];
-		ui2D.DrawLocation = Obj("StarDrawLocation", ui.transform, Vector3.zero);
-		ctrl.WandUI = Obj("WandUI", ui.transform, Vector3.zero, typeof(Animator), typeof(WandUI));
-		Obj("WandFill", ctrl.WandUI.transform, Vector3.zero, typeof(Image));
-		ctrl.uiSparkles = Obj("UISparkles", ui.transform, Vector3.zero);
-		ctrl.uiSparkleCamera = Obj("UISparkleCamera", game.transform, Vector3.zero);
+		ui2D.DrawLocation = MenuScene.Obj("StarDrawLocation", ui.transform, Vector3.zero);
+		ctrl.WandUI = MenuScene.Obj("WandUI", ui.transform, Vector3.zero, typeof(Animator), typeof(WandUI));
+		MenuScene.Obj("WandFill", ctrl.WandUI.transform, Vector3.zero, typeof(Image));
+		ctrl.uiSparkles = MenuScene.Obj("UISparkles", ui.transform, Vector3.zero);
+		ctrl.uiSparkleCamera = MenuScene.Obj("UISparkleCamera", game.transform, Vector3.zero);
 	}
 }

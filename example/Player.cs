@@ -32,10 +32,8 @@ public static class Player
 		{
 		case "tap":
 			Vector2 p = Point(w, 1);
-			Host.SetMouse(p, true);
 			Host.PointerDown(p);
 			Host.Step();
-			Host.SetMouse(p, false);
 			Host.PointerUp(p);
 			break;
 		case "drag":

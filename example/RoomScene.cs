@@ -12,7 +12,6 @@ public static partial class RoomScene
 {
 	public static void Register()
 	{
-		RegisterWorldPrefabs();
 		Host.RegisterPrefab("UI/CharmIcon", CharmIcon);
 		foreach (string p in new[] { "Characters/Hazel", "Characters/Posie", "Characters/Lavender", "Pets/seven", "Props/armchair",
 			"Props/bookcase", "Props/lamp", "Props/plant", "Props/teapot", "Props/cupcake" })

@@ -7,10 +7,6 @@ using UnityEngine.UI;
 // the tutorial and cheerleader, and the game and camera UI.
 public static partial class RoomScene
 {
-	static void RegisterWorldPrefabs()
-	{
-	}
-
 	static void BuildWorld(Transform room)
 	{
 		MagicMe lamp = Magic(room, "MagicLamp", new Vector3(-7, 4, 2), "Glow", "Dance", "Flip", "Wobble");

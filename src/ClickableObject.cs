@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Icon that broadcasts "ClickableObject" with "Clicked" and itself when Clicked is called.
+/// Icon that broadcasts "ClickableObject" with "Clicked" and itself when Clicked is called, and
+/// m_broadcastMessage, when set, as a "TutorialEvent" with its game object.
 /// </summary>
 public class ClickableObject : MonoBehaviour {
 
@@ -22,8 +23,9 @@ public class ClickableObject : MonoBehaviour {
 	}
 	public void Clicked() {
 		NUBroadcastMessenger<string, ClickableObject>.Broadcast ("ClickableObject", "Clicked",this);
-		if (!string.IsNullOrEmpty(m_broadcastMessage))
+		if (!string.IsNullOrEmpty(m_broadcastMessage)) {
 			NUBroadcastMessenger<string, GameObject>.Broadcast("TutorialEvent", m_broadcastMessage, gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+		}
 		Debug.Log ("ClickableObject CLICKED!");
 	}
 	void OnDestroy() {

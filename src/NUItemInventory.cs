@@ -672,7 +672,9 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		string file = Application.persistentDataPath + "/" + fileName;
 		Dictionary<string,object> counts = new Dictionary<string,object>();
 		foreach (NUItem item in items)
+		{
 			counts[item.id] = itemCounts[item];
+		}
 		dictionary["InventoryCredits"] = _credits;
 		dictionary["TotalInventoryCreditsEarned"] = _totalCreditsEarned;
 		dictionary["TotalInventoryCreditsSpent"] = _totalCreditsSpent;
@@ -767,7 +769,9 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 				
 			// MiniJSON objects deserialize as Dictionary<string,object> with long values.
 			foreach (KeyValuePair<string, object> kvp in Json.Deserialize(consumedItemsJ) as Dictionary<string,object>)
+			{
 				consumedItems[kvp.Key] = Convert.ToInt32(kvp.Value);
+			}
 			if (consumedItems == null)
 			{
 				consumedItems = new Dictionary<string, int>();

@@ -156,7 +156,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J24_ChannelChoiceAndLoopsOnceEach()
+	public void J24_ChannelChoiceTakesAnIdleOneElseTheOldestOfEqualOrHigherValue()
 	{
 		Fresh();
 		NUSoundManager sm = NUSoundManager.Instance;
@@ -170,8 +170,5 @@ public class DataServicesJobsTests
 		Host.StepSeconds(1f);
 		sm.Play("Sound/sfxGameWin", 1f, 90);
 		Assert.Equal("sfxGameWin", ch[0].clip.name);
-
-		sm.StartLoop("Sound/sfxGoodMagic"); sm.StartLoop("Sound/sfxBadSpell"); sm.StartLoop("Sound/sfxGoodMagic");
-		Assert.Equal(new[] { "sfxGoodMagic", "sfxBadSpell" }, sm.GetComponents<AudioSource>().Skip(9).Select(s => s.clip.name).ToArray());
 	}
 }

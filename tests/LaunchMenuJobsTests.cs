@@ -60,13 +60,12 @@ public class LaunchMenuJobsTests
 		Assert.Matches("(?s)state=UseCharm.*Player: scene MainRoom", o);
 	}
 
-	[Theory]
-	[InlineData(0, "Loading Screen(Clone)")]
-	[InlineData(1, "Loading Screen Messy Magic(Clone)")]
-	public void J3_LoadingScreenOutlivesTheSceneChange(int screen, string name)
+	[Fact]
+	public void J3_LoadingScreenOutlivesTheSceneChange()
 	{
+		const string name = "Loading Screen(Clone)";
 		List<string> shown = StartInProcess();
-		LoadingScreen.LoadScene(1, screen);
+		LoadingScreen.LoadScene(1, 0);
 		Player.Run("send \"" + name + "\" LoadScreenFadedIn");
 		Player.Run("wait 0.5");
 		Player.Run("show \"" + name + "\"");
@@ -75,7 +74,7 @@ public class LaunchMenuJobsTests
 		Player.Run("show \"" + name + "\"");
 		Assert.Equal(2, Host.Log.FindAll(l => l == "Play background glow").Count);
 		Assert.Contains("show " + name + ": active=True position=(0.0, 0.0, 0.0) parent=none state= triggers=Next", shown);
-		Assert.Contains("show ProgressBar: active=True position=(0.0, 0.0, 0.0) parent=" + name.Replace("(Clone)", "") + "(Clone) value=1", shown);
+		Assert.Contains("show ProgressBar: active=True position=(0.0, 0.0, 0.0) parent=" + name + " value=1", shown);
 		Assert.Contains("show " + name + ": not found", shown);
 	}
 

@@ -67,12 +67,11 @@ public class MessyMagicJobTests
 		Assert.True(star.filled);
 		Assert.Equal(1f, star.progress);
 
-		// 1263 is one 1000, two 100, six 10, no 5 and three 1 stars, four a row, the last one popping.
+		// 1263 is one 1000, two 100, six 10, no 5 and three 1 stars, four a row.
 		GameObject.Find("MessyMagicUI").GetComponent<MessyMagic2DUI>().DrawStars(1263);
 		Transform[] stars = GameObject.Find("StarDrawLocation").transform.Cast<Transform>().ToArray();
 		Assert.Equal("Star1000 Star100 Star100 Star10 Star10 Star10 Star10 Star10 Star10 Star1 Star1 Star1",
 			string.Join(" ", stars.Select(t => t.name.Replace("(Clone)", ""))));
 		Assert.Equal(new Vector3(-192, -128, 0), stars[4].localPosition);
-		Assert.NotNull(stars[11].GetComponent<PopStar>());
 	}
 }

@@ -3,12 +3,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public struct AnimatorStateInfo
-	{
-		internal string m_Name;
-		public bool IsName(string name) { return m_Name != null && (name == m_Name || name.EndsWith("." + m_Name)); }
-	}
-
 	public class Animator : Behaviour
 	{
 		// Replaced on write, never changed in place: Instantiate copies these fields shallowly.
@@ -24,15 +18,10 @@ namespace UnityEngine
 		void Set(string n, object v) { m_P = new Dictionary<string, object>(m_P) { [n] = v }; }
 		T Get<T>(string n) { object o; return m_P.TryGetValue(n, out o) && o is T ? (T)o : default(T); }
 		public void SetTrigger(string name) { Set(name, true); List<string> t = new List<string>(m_T) { name }; m_T = t.ToArray(); }
-		public void ResetTrigger(string name) { Set(name, false); }
 		public void SetBool(string name, bool value) { Set(name, value); }
-		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public float GetFloat(string name) { return Get<float>(name); }
-		public void SetInteger(string name, int value) { Set(name, value); }
-		public int GetInteger(string name) { return Get<int>(name); }
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_State = stateName; }
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_State = stateName; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { m_Name = m_State }; }
 	}
 }

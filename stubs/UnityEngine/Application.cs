@@ -22,11 +22,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = "";
 		public static int loadedLevel { get; private set; } = -1;
 		public static string persistentDataPath { get { return Host.PersistentDataPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		public static void Quit() { Host.QuitRequested = true; }
-		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 
 		public static void LoadLevel(string name) { s_sync = Find(name, -1) ?? s_sync; }
 		public static void LoadLevel(int index) { s_sync = Find(null, index) ?? s_sync; }
@@ -64,7 +61,6 @@ namespace UnityEngine
 		{
 			loadedLevelName = op.m_scene;
 			loadedLevel = op.m_index;
-			Time.s_levelStart = Time.s_time;
 			Scene.LoadScene(Host.s_scenes[op.m_scene].builder);
 			op.progress = 1;
 			op.isDone = true;

@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		float m_aspect = -1;
 		public float fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-		public int cullingMask = -1;
 		public Rect rect = new Rect(0, 0, 1, 1);
 		public RenderTexture targetTexture;
 

@@ -17,34 +17,18 @@ namespace UnityEngine
 		public Transform transform { get { return m_go.transform; } }
 		public override string name { get { return m_go.name; } set { m_go.name = value; } }
 		public string tag { get { return m_go.tag; } set { m_go.tag = value; } }
-		public bool CompareTag(string t) { return m_go.tag == t; }
 		public Rigidbody rigidbody { get { return m_go.rigidbody; } }
 		public Collider collider { get { return m_go.collider; } }
 		public Renderer renderer { get { return m_go.renderer; } }
 		public Camera camera { get { return m_go.camera; } }
 
 		public T GetComponent<T>() { return m_go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_go.GetComponent(type); }
-		public Component GetComponent(string type) { return m_go.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_go.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return m_go.GetComponentInChildren<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return m_go.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type type) { return m_go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return m_go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_go.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() { return m_go.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return m_go.GetComponentInParent(type); }
-
-		public void SendMessage(string methodName) { m_go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { m_go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_go.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { m_go.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { m_go.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_go.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component
@@ -65,25 +49,19 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) { Debug.Log(message); }
 		public void Invoke(string methodName, float time) { Scene.AddInvoke(this, methodName, time, -1); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scene.s_invokes.RemoveAll(i => i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Scene.s_invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName); }
-		public bool IsInvoking() { return Scene.s_invokes.Exists(i => i.owner == (object)this); }
-		public bool IsInvoking(string methodName) { return Scene.s_invokes.Exists(i => i.owner == (object)this && i.name == methodName); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartRoutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var r = Scene.CallMethod(this, methodName, value, true) as IEnumerator;
 			if (r == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return Scene.StartRoutine(this, r, methodName);
+			return Scene.StartRoutine(this, r);
 		}
-		public void StopCoroutine(string methodName) { Scene.StopRoutines(c => c.m_owner == (object)this && c.m_name == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Scene.StopRoutines(c => c.m_it == routine); }
-		public void StopCoroutine(Coroutine routine) { Scene.StopRoutines(c => c == routine); }
 		public void StopAllCoroutines() { Scene.StopRoutines(c => c.m_owner == (object)this); }
 	}
 }

@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine: GameObject (components, activation, tags, messages, Find).
+// Stand-in for the Unity engine: GameObject (components, activation, tags, Find).
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal List<Component> m_components = new List<Component>();
@@ -36,13 +34,12 @@ namespace UnityEngine
 			m_active = value;
 			Scene.ActiveChanged(this, was);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }) if (q != null && GetComponent(q) == null) AddComponent(q);
+				foreach (Type q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 }) if (q != null && !Comps(q, false, false, false).Any()) AddComponent(q);
 			Component c = Component.Make(type, this);
 			if (c is Transform nt)
 			{
@@ -60,27 +57,13 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
-			return null;
-		}
+		public T GetComponent<T>() { return Comps(typeof(T), false, false, false).Cast<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>() { return Comps(typeof(T), false, false, false).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return Comps(type, false, false, false).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return Comps(typeof(T), true, false, includeInactive).Cast<T>().FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return Comps(type, true, false, false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Comps(typeof(T), true, false, includeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Comps(type, true, false, includeInactive).ToArray(); }
 		public T GetComponentInParent<T>() { return Comps(typeof(T), false, true, false).Cast<T>().FirstOrDefault(); }
-		public Component GetComponentInParent(Type type) { return Comps(type, false, true, false).FirstOrDefault(); }
 
 		internal IEnumerable<Component> Comps(Type type, bool down, bool up, bool inactive)
 		{
@@ -90,24 +73,6 @@ namespace UnityEngine
 			if (up && transform.m_parent != null) foreach (Component c in transform.m_parent.gameObject.Comps(type, false, true, inactive)) yield return c;
 		}
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			if (!Scene.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool any = false;
-			foreach (Transform t in Walk(transform)) if (t.gameObject.activeInHierarchy) any |= Scene.Send(t.gameObject, methodName, parameter);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
 		internal static IEnumerable<Transform> Walk(Transform t)
 		{
 			yield return t;

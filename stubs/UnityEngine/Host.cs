@@ -43,7 +43,6 @@ namespace UnityEngine
 			Scene.Flush();
 			return g;
 		}
-		public static void RegisterAsset(string path, Object asset) { s_prefabs[path] = asset; }
 		public static void SetScreen(int width, int height) { Screen.s_w = width; Screen.s_h = height; }
 
 		/// <summary>Touches seen by the next frame only.</summary>
@@ -51,12 +50,9 @@ namespace UnityEngine
 		/// <summary>A key press: down (and held) on the next frame, up on the frame after.</summary>
 		public static void KeyDown(KeyCode key) { Input.Queue(key, true, 0); Input.Queue(key, false, 1); }
 		public static void SetGyro(Quaternion attitude) { Input.gyro.attitude = attitude; }
-		/// <summary>Mouse position and button 0; a press or release shows on the next frame.</summary>
-		public static void SetMouse(Vector2 screen, bool pressed) { Input.mousePosition = screen; Input.Queue(KeyCode.Mouse0, pressed, 0); }
 		public static void PointerDown(Vector2 screen) { Input.mousePosition = screen; Input.Queue(KeyCode.Mouse0, true, 0); PointerDispatch.Down(screen); }
 		public static void PointerMove(Vector2 screen) { Input.mousePosition = screen; PointerDispatch.Move(screen); }
 		public static void PointerUp(Vector2 screen) { Input.mousePosition = screen; Input.Queue(KeyCode.Mouse0, false, 0); PointerDispatch.Up(screen); }
-		public static void Scroll(Vector2 screen, Vector2 delta) { PointerDispatch.Scroll(screen, delta); }
 
 		public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Scene.Step(); }
 		public static void StepSeconds(float seconds) { Step(Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4))); }
@@ -74,11 +70,6 @@ namespace UnityEngine
 			Time.Reset(); Input.Reset(); Application.Reset();
 			Screen.s_w = 1280; Screen.s_h = 720; FrameStep = 1 / 30f; QuitRequested = false;
 			Log.Clear();
-		}
-		public static void ClearRegistrations()
-		{
-			foreach (GameObject g in s_prefabs.Values.OfType<GameObject>()) foreach (Transform t in GameObject.Walk(g.transform)) t.gameObject.m_destroyed = true;
-			s_scenes.Clear(); s_indexes.Clear(); s_prefabs.Clear();
 		}
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -30,15 +29,10 @@ namespace UnityEngine
 		static readonly List<(KeyCode key, bool down, int delay)> s_queue = new List<(KeyCode, bool, int)>();
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
-		public static int touchCount { get { return s_touches.Length; } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 		public static Vector3 mousePosition { get; internal set; }
 		public static Gyroscope gyro { get; private set; } = new Gyroscope();
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key) || s_down.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		internal static void Queue(KeyCode key, bool down, int delay) { s_queue.Add((key, down, delay)); }

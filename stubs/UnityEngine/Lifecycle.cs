@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator m_it;
 		internal MonoBehaviour m_owner;
-		internal string m_name;
 		internal object m_wait;
 		internal int m_frame;
 		internal double m_until;
@@ -54,7 +53,7 @@ namespace UnityEngine
 			try
 			{
 				object r = m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, args, null);
-				if (!raw && r is IEnumerator e && c is MonoBehaviour mb) StartRoutine(mb, e, null);
+				if (!raw && r is IEnumerator e && c is MonoBehaviour mb) StartRoutine(mb, e);
 				return r;
 			}
 			catch (Exception e) { Debug.LogException(e); return null; }
@@ -161,10 +160,10 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----
-		internal static Coroutine StartRoutine(MonoBehaviour o, IEnumerator it, string name)
+		internal static Coroutine StartRoutine(MonoBehaviour o, IEnumerator it)
 		{
 			if (it == null) return null;
-			var c = new Coroutine { m_it = it, m_owner = o, m_name = name };
+			var c = new Coroutine { m_it = it, m_owner = o };
 			if (Object.IsNull(o) || !o.m_go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + (o ? o.name : "null") + "' is inactive!");
@@ -192,7 +191,7 @@ namespace UnityEngine
 			c.m_frame = Time.frameCount;
 			c.m_wait = y;
 			if (y is WaitForSeconds w) c.m_until = Time.s_time + w.m_seconds - 1e-5;
-			else if (y is IEnumerator e) c.m_wait = StartRoutine(c.m_owner, e, null);
+			else if (y is IEnumerator e) c.m_wait = StartRoutine(c.m_owner, e);
 		}
 		static void Finish(Coroutine c)
 		{

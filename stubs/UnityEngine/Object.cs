@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_destroyed;
 		string m_name = "";
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 		public override bool Equals(object o) { return o == null ? IsNull(this) : o is Object x && this == x; }
 		public override int GetHashCode() { return m_id; }

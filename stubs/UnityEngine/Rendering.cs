@@ -37,8 +37,6 @@ namespace UnityEngine
 		Material[] m_Mats = new Material[0];
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Material[] sharedMaterials { get { return (Material[])m_Mats.Clone(); } set { m_Mats = (Material[])value.Clone(); } }
 		public Material sharedMaterial
 		{
@@ -163,8 +161,6 @@ namespace UnityEngine
 		{
 			this.width = width; this.height = height; this.depth = depth; m_Px = new Color[width * height];
 		}
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 
 	public class Sprite : Object

@@ -34,7 +34,7 @@ namespace UnityEngine
 			if (Host.s_prefabs.TryGetValue(path, out Object o) && !Object.IsNull(o))
 			{
 				if (type.IsInstanceOfType(o)) return o;
-				if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.GetComponent(type);
+				if (o is GameObject g && typeof(Component).IsAssignableFrom(type)) return g.Comps(type, false, false, false).FirstOrDefault();
 			}
 			string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
 			if (!Directory.Exists(dir)) return null;

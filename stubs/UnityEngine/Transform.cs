@@ -16,7 +16,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_lp; } set { m_lp = value; } }
 		public Quaternion localRotation { get { return m_lr; } set { m_lr = value.Normalized(); } }
 		public Vector3 localScale { get { return m_ls; } set { m_ls = value; } }
-		public Vector3 localEulerAngles { get { return m_lr.eulerAngles; } set { m_lr = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return m_parent == null ? m_lp : m_parent.TransformPoint(m_lp); }
@@ -87,7 +86,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_ls.x), Div(v.y, m_ls.y), Div(v.z, m_ls.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }

@@ -11,7 +11,6 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 
 	public abstract class UIBehaviour : MonoBehaviour { }
 
@@ -27,7 +26,6 @@ namespace UnityEngine.EventSystems
 		public float distance;
 		public Vector3 worldPosition;
 		public Vector2 screenPosition;
-		public bool isValid { get { return gameObject != null; } }
 	}
 
 	public class BaseEventData
@@ -37,18 +35,15 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
 		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
 		public Vector2 position, delta, pressPosition, scrollDelta;
 		public Camera enterEventCamera, pressEventCamera;
-		public InputButton button;
-		public int clickCount;
 		public bool eligibleForClick, dragging;
 	}
 
-	// Called by Host.PointerDown/PointerMove/PointerUp/Scroll. Each interface's handler is the first object
+	// Called by Host.PointerDown/PointerMove/PointerUp. Each interface's handler is the first object
 	// from the given object up through its parents with an active, enabled component having it. An exception
 	// from a handler is logged, as the engine does, and the dispatch goes on.
 	internal static class PointerDispatch
@@ -103,7 +98,7 @@ namespace UnityEngine.EventSystems
 
 		internal static void Down(Vector2 screen)
 		{
-			PointerEventData e = s_Data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen, eligibleForClick = true, clickCount = 1 };
+			PointerEventData e = s_Data = new PointerEventData(EventSystem.current) { position = screen, pressPosition = screen, eligibleForClick = true };
 			GameObject go = Cast(e, screen).gameObject;
 			e.pointerPressRaycast = e.pointerCurrentRaycast; e.pressEventCamera = e.enterEventCamera;
 			GameObject pressed = Find<IPointerDownHandler>(go);
@@ -140,14 +135,6 @@ namespace UnityEngine.EventSystems
 			e.eligibleForClick = false; e.pointerPress = null; e.rawPointerPress = null;
 			if (e.dragging) Run<IEndDragHandler>(e.pointerDrag, h => h.OnEndDrag(e));
 			e.dragging = false; e.pointerDrag = null;
-		}
-
-		internal static void Scroll(Vector2 screen, Vector2 delta)
-		{
-			PointerEventData e = s_Data ?? new PointerEventData(EventSystem.current) { position = screen };
-			GameObject go = Cast(e, screen).gameObject;
-			e.scrollDelta = delta;
-			Run<IScrollHandler>(Find<IScrollHandler>(go), h => h.OnScroll(e));
 		}
 	}
 }

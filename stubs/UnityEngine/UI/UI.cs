@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class CanvasGroup : Component
 	{
 		public float alpha = 1f;
-		public bool interactable = true, blocksRaycasts = true;
+		public bool blocksRaycasts = true;
 	}
 
 	public class CanvasRenderer : Component
