@@ -16,11 +16,9 @@ namespace UnityEngine
 		// Stand-in read-back: the bools set true (triggers aside).
 		public IEnumerable<string> Bools { get { foreach (var p in m_P) if (p.Value is bool b && b && System.Array.IndexOf(m_T, p.Key) < 0) yield return p.Key; } }
 		void Set(string n, object v) { m_P = new Dictionary<string, object>(m_P) { [n] = v }; }
-		T Get<T>(string n) { object o; return m_P.TryGetValue(n, out o) && o is T ? (T)o : default(T); }
 		public void SetTrigger(string name) { Set(name, true); List<string> t = new List<string>(m_T) { name }; m_T = t.ToArray(); }
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public void SetFloat(string name, float value) { Set(name, value); }
-		public float GetFloat(string name) { return Get<float>(name); }
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_State = stateName; }
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_State = stateName; }
 	}

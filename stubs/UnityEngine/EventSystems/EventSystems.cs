@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
+		public GameObject pointerEnter, pointerPress, pointerDrag;
 		public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
 		public Vector2 position, delta, pressPosition, scrollDelta;
 		public Camera enterEventCamera, pressEventCamera;
@@ -104,7 +104,6 @@ namespace UnityEngine.EventSystems
 			GameObject pressed = Find<IPointerDownHandler>(go);
 			Run<IPointerDownHandler>(pressed, h => h.OnPointerDown(e));
 			e.pointerPress = pressed != null ? pressed : Find<IPointerClickHandler>(go);
-			e.rawPointerPress = go;
 			e.pointerDrag = Find<IDragHandler>(go);
 		}
 
@@ -118,7 +117,7 @@ namespace UnityEngine.EventSystems
 			if (e.pointerPress != null && e.pointerPress != e.pointerDrag)
 			{
 				Release(e);
-				e.eligibleForClick = false; e.pointerPress = null; e.rawPointerPress = null;
+				e.eligibleForClick = false; e.pointerPress = null;
 			}
 			Run<IDragHandler>(e.pointerDrag, h => h.OnDrag(e));
 		}
@@ -132,7 +131,7 @@ namespace UnityEngine.EventSystems
 			GameObject click = Find<IPointerClickHandler>(Cast(e, screen).gameObject);
 			Release(e);
 			if (e.eligibleForClick && e.pointerPress != null && e.pointerPress == click) Run<IPointerClickHandler>(click, h => h.OnPointerClick(e));
-			e.eligibleForClick = false; e.pointerPress = null; e.rawPointerPress = null;
+			e.eligibleForClick = false; e.pointerPress = null;
 			if (e.dragging) Run<IEndDragHandler>(e.pointerDrag, h => h.OnEndDrag(e));
 			e.dragging = false; e.pointerDrag = null;
 		}
