@@ -30,7 +30,7 @@ public class ComScore : MonoBehaviour {
 		Debug.Log("Initializing ComScore Android Plugin");
 
 		// These calls work only on the Android player, where AndroidJavaClass can reach Java.
-		AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore");
+		using (AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore"))
 		using (var actClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
 			using (AndroidJavaObject activity = actClass.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -43,7 +43,7 @@ public class ComScore : MonoBehaviour {
 	}
 
 	public static void EnterForeground() {
-		AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore");
+		using (AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore"))
 		using (var actClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
 			using (AndroidJavaObject activity = actClass.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -54,7 +54,7 @@ public class ComScore : MonoBehaviour {
 	}
 
 	public static void ExitForeground() {
-		AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore");
+		using (AndroidJavaClass jc0 = new AndroidJavaClass("com.comscore.analytics.comScore"))
 		using (var actClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
 			using (AndroidJavaObject activity = actClass.GetStatic<AndroidJavaObject>("currentActivity"))

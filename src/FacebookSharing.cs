@@ -29,6 +29,11 @@ public class FacebookSharing : MonoBehaviour
 	
 	}
 	
+	void OnDestroy()
+	{
+		NUBroadcastMessenger<Texture2D, string>.RemoveListener("SharePhotoToFaceBook", SharePhoto);
+	}
+	
 
 	void Login()
 	{

@@ -5,8 +5,7 @@ public class Flurry : NUSingleton<Flurry>
 {
 #if UNITY_ANDROID && !UNITY_EDITOR
 	private static void Flurry_Init(string appid){
-		AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent");
-
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent"))
 		using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{			
 			using (AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -17,8 +16,7 @@ public class Flurry : NUSingleton<Flurry>
 	}
 	
 	private static void Flurry_Initialize(string appid){
-		AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent");
-		
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent"))
 		using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{			
 			using (AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -30,8 +28,7 @@ public class Flurry : NUSingleton<Flurry>
 	
 	private static void Flurry_Complete()
 	{
-		AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent");
-		
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent"))
 		using (var player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{			
 			using (AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -42,14 +39,14 @@ public class Flurry : NUSingleton<Flurry>
 	}
 		
 	private static void Flurry_LogEvent(String event_name){
-		AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent");
-			
-		jc.CallStatic<AndroidJavaObject>("logEvent", event_name);
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent"))
+		{
+			jc.CallStatic<AndroidJavaObject>("logEvent", event_name);
+		}
 	}
 		
 	private static void Flurry_LogEventWithValue(String event_name, String value){
-		AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent");
-		
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.flurry.android.FlurryAgent"))
 		// create Java HashMap object
 		using(AndroidJavaObject jo = new AndroidJavaObject("java.util.HashMap")){
 			IntPtr method_Put = AndroidJNIHelper.GetMethodID(jo.GetRawClass(), "put", 

@@ -451,9 +451,9 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		
 		foreach (NUInventorySlot slot in equipmentSlots)
 		{
-			// The indexer throws KeyNotFoundException for a slot that has never been equipped.
-			// Clearing a slot stores null instead of removing the key.
-			NUItem item =  equipedItems[slot];
+			// A slot that has never been equipped has no key. Clearing a slot stores null instead of
+			// removing the key.
+			NUItem item =  equipedItems.ContainsKey(slot) ? equipedItems[slot] : null;
 			
 			if (item != null)
 			{
@@ -472,7 +472,7 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		{
 			if (slot.category ==  id)
 			{
-				NUItem item =  equipedItems[slot];
+				NUItem item =  equipedItems.ContainsKey(slot) ? equipedItems[slot] : null;
 				
 				
 				if (item != null)
@@ -508,7 +508,7 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		{
 			if (slot.socket == id)
 			{
-				NUItem item =  equipedItems[slot];
+				NUItem item =  equipedItems.ContainsKey(slot) ? equipedItems[slot] : null;
 				
 				if (item != null)
 				{
@@ -584,7 +584,8 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 			itemCounts.Add(item,1);
 			
 		}
-		// Every add is reported as a purchase, including adds made when filling test data.
+		// Every add is reported and counted as a purchase, including adds made when filling test data.
+		_totalNumberOfItemsPurchased ++;
 		NUBroadcastMessenger<string,string>.Broadcast("AnalyticsEvent","Item Purchased", item.name, MessengerMode.DONT_REQUIRE_LISTENER);
 		SaveInventory();
 	}
@@ -755,11 +756,13 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 		
 		foreach(KeyValuePair<string, object> kvp in mydic)
 		{
-				// An id missing from the database gives a null item, and itemCounts.Add(null) then
-				// throws.
+				// An id missing from the database gives a null item, which is skipped.
 				NUItem myItem = NUSingleton<NUItemDatabase>.Instance.GetItemById(kvp.Key);
-				items.Add(myItem);
-				itemCounts.Add(myItem,Convert.ToInt32(kvp.Value));
+				if (myItem != null)
+				{
+					items.Add(myItem);
+					itemCounts.Add(myItem,Convert.ToInt32(kvp.Value));
+				}
 		}
 		
 		if (dictionary.ContainsKey("ConsumedItems"))

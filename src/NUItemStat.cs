@@ -57,12 +57,13 @@ public class NUItemStat
 		// MiniJSON numbers deserialize as long, so the cast needs the long type.
 		long intermediate = (long)dictionary["id"];
 		
-		// Only MaxAmount (0) exists, and modifier is not read back, so it stays Added.
+		// Only MaxAmount (0) exists.
 		if (intermediate == 0)
 		{
 			itemStat.id = NUItemStat.Identifier.MaxAmount;
 		}
 		
+		itemStat.modifier = (NUItemStat.Modifier)(long)dictionary["modifier"];
 		itemStat.amount = Convert.ToInt32((long)dictionary["amount"]); 
 		
 		return itemStat;

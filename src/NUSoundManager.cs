@@ -128,6 +128,7 @@ public class NUSoundManager : NUSingletonMonoBehaviour<NUSoundManager>
 			if( cur.path == audioclip.name )
 			{
 				cur.source.Stop();
+				Destroy( cur.source );
 				// The break must follow Remove, because continuing a foreach after the list has
 				// changed throws.
 				m_loopChannels.Remove( cur );

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class ShareFacebook : NUSingletonMonoBehaviour<ShareTwitter>
+public class ShareFacebook : NUSingletonMonoBehaviour<ShareFacebook>
 {
 	/// <summary>
 	/// Takes a message, a pointer to image bytes and their byte count.

@@ -16,6 +16,11 @@ public class TwitterSharing : MonoBehaviour
         TwitterAndroid.init(key, secret, "twitterplugin");
 	}
 
+    void OnDestroy()
+    {
+        NUBroadcastMessenger<Texture2D, string>.RemoveListener("SharePhotoToTwitter", new Callback<Texture2D, string>(SharePhoto));
+    }
+
     private void Login()
     {
         TwitterAndroid.showLoginDialog(false);

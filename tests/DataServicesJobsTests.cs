@@ -35,6 +35,14 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
+	public void J22_ItemStatKeepsItsModifierThroughJSON()
+	{
+		NUItemStat stat = NUItemStat.DeserializeFromJSON(new NUItemStat { modifier = NUItemStat.Modifier.Percent, amount = 20 }.SerializeToJSON());
+		Assert.Equal(NUItemStat.Modifier.Percent, stat.modifier);
+		Assert.Equal(20, stat.amount);
+	}
+
+	[Fact]
 	public void J22_SortAndLookups()
 	{
 		Fresh();
@@ -90,6 +98,19 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
+	public void J23_LoadSkipsASavedItemTheCatalogueNoLongerHas()
+	{
+		string dir = Fresh();
+		File.WriteAllText(Path.Combine(dir, "PlayerInventory.json"), Json.Serialize(new Dictionary<string, object> {
+			{ "InventoryCredits", 7 }, { "InventoryItems", "{\"sofa\":1,\"lamp\":2}" }, { "ConsumedItems", "{\"lamp\":1}" } }));
+		NUItemInventory inv = new NUItemInventory();
+		inv.LoadInventoryFromPersistanStore("PlayerInventory.json");
+		Assert.Equal(new[] { "lamp" }, Ids(inv.items));
+		Assert.Equal(2, inv.GetItemAmount(NUItemDatabase.Instance.GetItemById("lamp")));
+		Assert.Equal(7, inv.GetNumberOfCredits());
+	}
+
+	[Fact]
 	public void J23_ConsumingEquippingAndTheTestDataSet()
 	{
 		Fresh();
@@ -113,6 +134,10 @@ public class DataServicesJobsTests
 		Assert.Equal(new[] { "accessories02", "accessories01" }, Ids(inv.GetEquippedItems()));
 		Assert.False(inv.EquipeItemWithId("food02"));
 		Assert.False(inv.EquipItemBySocket(food, "head"));
+		inv.equipmentSlots.Add(new NUInventorySlot { category = "Accessories", id = "Head", socket = "head" });
+		Assert.Null(inv.GetEquippedItemBySocket("head"));
+		Assert.Equal(new[] { "accessories02", "accessories01" }, Ids(inv.GetEquippedItemsByCagetory("Accessories")));
+		Assert.Equal(new[] { "accessories02", "accessories01" }, Ids(inv.GetEquippedItems()));
 	}
 
 	[Fact]

@@ -103,4 +103,19 @@ public class RoomWorldJobsTests
 		Assert.Single(Regex.Matches(o, "Facebook.postImage"));
 		Assert.Single(Regex.Matches(o, "postStatusUpdate"));
 	}
+
+	[Fact]
+	public void J16_SharersMadeAgainShareOnce()
+	{
+		// The boot objects made a second time, as each in-process start makes them.
+		PlayerRun.InProcess();
+		PlayerRun.InProcess();
+		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture",
+			"wait 0.6", "send Viewfinder OnPictureTaken", "send Viewfinder ShareToFacebook", "send Viewfinder ShareToTwitter" })
+			Player.Run(line);
+		string o = string.Join("\n", UnityEngine.Host.Log);
+		UnityEngine.Host.ResetWorld();
+		Assert.Single(Regex.Matches(o, "loginWithReadPermissions|Facebook.postImage"));
+		Assert.Single(Regex.Matches(o, "Twitter Post"));
+	}
 }
