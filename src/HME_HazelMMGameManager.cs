@@ -48,11 +48,6 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
     /// </summary>
     public int[] StateOrder = { 5, 6, 7, 8, 9 };
 
-    public HazelMemoryGameManager()
-    {
-        Initialize();
-    }
-
     public void Initialize()
     {
         // Every "GPEvent" broadcast counts as one spell cast, whatever its event string.
@@ -202,6 +197,12 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
     {
         base.Awake();
         gameObject.name = "HazelMemoryGameManagerSingleton";
+        Initialize();
+    }
+
+    private void OnDestroy()
+    {
+        NUBroadcastMessenger<string, GameObject>.RemoveListener("GPEvent", GameplayEventHandler);
     }
 
     private void InitializeLevelState()
@@ -350,9 +351,8 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
         
     private void SetMagicMessyMeStats(MagicMessyMe mmmobj, LevelState state)
     {
-        // The integer max is exclusive, so taps range from min to max minus one; where min equals
-        // max, e.g. 1 and 1, the result is min.
-        mmmobj.requiredMagicCasts = UnityEngine.Random.Range(state.m_iMinNumberOfObjectTaps, state.m_iMaxNumberOfObjectTaps);
+        // The integer max is exclusive, so one is added to let taps range from min to max.
+        mmmobj.requiredMagicCasts = UnityEngine.Random.Range(state.m_iMinNumberOfObjectTaps, state.m_iMaxNumberOfObjectTaps + 1);
     }
 
     private bool IsMessyMeComplete(MagicMessyMe mmmobj)

@@ -70,8 +70,11 @@ public class MagicMessyMe : MagicMe
 		}
 		// Setting _Progress to 1 restarts the "back to origin" animation from full, and Update
 		// then winds it down.
-		replaceMaterialRef.SetFloat("_Progress",1);
-		replaceMaterialRef.SetFloat("_Flash",1);
+		if(replaceMaterialRef != null)
+		{
+			replaceMaterialRef.SetFloat("_Progress",1);
+			replaceMaterialRef.SetFloat("_Flash",1);
+		}
 		
 		Debug.Log(this.gameObject.name+" flash on");
 		
@@ -141,18 +144,8 @@ public class MagicMessyMe : MagicMe
 
 	public void CastMagicForMemoryGame()
 	{
-		// CastMagic already forwards the cast to the children, so this cast them a second time.
+		// CastMagic already forwards the cast to the children.
 		CastMagic();
-
-		if(m_lMessyChildren!=null)
-		{
-			foreach(MagicMessyMe mm in m_lMessyChildren)
-			{
-				mm.requiredMagicCasts = requiredMagicCasts;
-
-				mm.CastMagic();
-			}
-		}
 	}
 
 
@@ -187,9 +180,9 @@ public class MagicMessyMe : MagicMe
 		// toward it by 0.01 per frame while it is at or above the target.
 		toOriginTransitionAmount = 1.0f - (float)currentMagicCasts / (float) requiredMagicCasts;
 
-		float currentAnimAmount = replaceMaterialRef.GetFloat("_Progress");
+		float currentAnimAmount = (replaceMaterialRef != null) ? replaceMaterialRef.GetFloat("_Progress") : 0.0f;
 
-		if(toOriginTransitionAmount <= currentAnimAmount )
+		if(replaceMaterialRef != null && toOriginTransitionAmount <= currentAnimAmount )
 		{
 			currentAnimAmount-=0.01f;
 			
@@ -275,7 +268,7 @@ public class MagicMessyMe : MagicMe
 		
 		Invoke("InvokeColliderEnabled",0.2f);
 		// Make sure we aren't doing the same magic twice
-		for(int i = 0; currentAppliedMagic.Id == mr.Id && i < 5 && magicGroup[0] == mr; i++)
+		for(int i = 0; currentAppliedMagic.Id == mr.Id && i < 5; i++)
 		{
 			
 			randomMagicIndex = Random.Range(0,magicGroup.Count);
@@ -285,6 +278,7 @@ public class MagicMessyMe : MagicMe
 		
 		if(index > -1)
 		{
+			randomMagicIndex = index;
 			mr = magicGroup[index];
 		}
 		
@@ -319,7 +313,10 @@ public class MagicMessyMe : MagicMe
 		
 		transitionTimer = 0.0f;
 
-        replaceMaterialRef.SetTexture("_ToColorTex", currentAppliedMagic.transitionTexture);
+		if(replaceMaterialRef!=null)
+		{
+			replaceMaterialRef.SetTexture("_ToColorTex", currentAppliedMagic.transitionTexture);
+		}
 
 		NUSingleton<EditorLevelInventory>.Instance.PlaceItem(Application.loadedLevelName,this.gameObject.name, null, randomMagicIndex);
 	}

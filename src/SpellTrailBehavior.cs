@@ -189,9 +189,9 @@ public class SpellTrailBehavior : MonoBehaviour {
 			if (goodSpell == true) {
 
 				if (defineObj) {
-					// The last RoomObjects slot holds the object that plays its Explode child
-					// instead of casting magic.
-					if (defineObj == roomObjects[spellBounds.GetComponent<RoomObjects>().Size-1]) {
+					// The last non-null RoomObjects entry holds the object that plays its Explode
+					// child instead of casting magic.
+					if (defineObj == roomObjects[roomObjects.Length-1]) {
 						defineObj.transform.FindChild("Explode").gameObject.SetActive(true);
 						defineObj.transform.FindChild("Explode").GetComponent<Deactivate>().enabled = true;
 						defineObj.transform.FindChild("Explode").GetComponent<CreateParticle>().enabled = true;

@@ -74,4 +74,58 @@ public class MessyMagicJobTests
 			string.Join(" ", stars.Select(t => t.name.Replace("(Clone)", ""))));
 		Assert.Equal(new Vector3(-192, -128, 0), stars[4].localPosition);
 	}
+
+	[Fact]
+	public void J21_MessyChildCastOnceAndObjectWithoutMaterialCasts()
+	{
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		Player.Run("send MessyMagicButton OnClick");
+		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
+		MagicMessyMe armchair = GameObject.Find("Armchair").GetComponent<MagicMessyMe>();
+		MagicMessyMe teapot = GameObject.Find("Teapot").GetComponent<MagicMessyMe>();
+		// One memory game cast on a parent casts once on its messy child.
+		lamp.requiredMagicCasts = 4;
+		lamp.m_lMessyChildren = new System.Collections.Generic.List<MagicMessyMe> { armchair };
+		lamp.CastMagicForMemoryGame();
+		Assert.Equal(1, lamp.currentMagicCasts);
+		Assert.Equal(1, armchair.currentMagicCasts);
+
+		// An object without a replacement material still runs and takes its cast.
+		teapot.replaceMaterialRef = null;
+		Host.StepSeconds(0.5f);
+		teapot.CastMagic();
+		Host.StepSeconds(0.5f);
+		Assert.Equal(1, teapot.currentMagicCasts);
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void J21_GoodSpellOnTargetWithAnEmptyRoomSlot()
+	{
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		Player.Run("send MessyMagicButton OnClick");
+		GameObject.Find("SpellBounds").GetComponent<RoomObjects>().roomObjects[1] = null;
+		GameObject.Find("Hazel").GetComponent<CastSpell>().target = GameObject.Find("Teapot");
+		Player.Run("send Hazel Cast");
+		Assert.NotNull(GameObject.Find("SpellTrailGood"));
+		Host.StepSeconds(10f);
+		Assert.Null(GameObject.Find("SpellTrailGood"));
+		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void J21_OneCastCountsOnceInARoundAfterAnother()
+	{
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		Player.Run("send MessyMagicButton OnClick");
+		// A fresh world in the same process: the first round's game manager is gone.
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		Player.Run("send MessyMagicButton OnClick");
+		GameObject.Find("Lamp").GetComponent<MagicMessyMe>().CastMagic();
+		Assert.Single(Host.Log, l => l.Contains("OBJ Complete"));
+	}
 }
