@@ -1,4 +1,5 @@
 // J21: the Messy Magic memory game round (JOBS.md) and the rules it rests on.
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -86,7 +87,7 @@ public class MessyMagicJobTests
 		MagicMessyMe teapot = GameObject.Find("Teapot").GetComponent<MagicMessyMe>();
 		// One memory game cast on a parent casts once on its messy child.
 		lamp.requiredMagicCasts = 4;
-		lamp.m_lMessyChildren = new System.Collections.Generic.List<MagicMessyMe> { armchair };
+		lamp.m_lMessyChildren = new List<MagicMessyMe> { armchair };
 		lamp.CastMagicForMemoryGame();
 		Assert.Equal(1, lamp.currentMagicCasts);
 		Assert.Equal(1, armchair.currentMagicCasts);
