@@ -56,7 +56,7 @@ public class CameraTracking : MonoBehaviour {
 				transitionSpeed * Time.deltaTime);
 			transform.rotation = Quaternion.Slerp(transform.rotation, camLeft.rotation, transitionSpeed * Time.deltaTime);
 		}
-		else if (relativePt.x < relativeDistance)
+		else if (relativePt.x < -relativeDistance)
 		{
 			transform.position = Vector3.Lerp(transform.position, camRight.position, 
 				transitionSpeed * Time.deltaTime);

@@ -11,6 +11,9 @@ public class CameraViewfinder : MonoBehaviour
 	
 	private Animator mAnim;
 	
+	// The last snapshot's sprite, released when the next picture replaces it.
+	private Sprite mSnapshot;
+	
 	void Awake()
 	{
 	}
@@ -89,10 +92,17 @@ public class CameraViewfinder : MonoBehaviour
       screenshotTexture2D.Apply(); 
 		
 		RenderTexture.active = backupRT;
+		Destroy(screenshot);
 		
 		// The sprite spans the full screen size with its pivot at the bottom left corner.
 		Sprite screenshotSprite = Sprite.Create (screenshotTexture2D, new Rect (0, 0, Screen.width, Screen.height), Vector2.zero);
 			
+		if(mSnapshot != null)
+		{
+			Destroy(mSnapshot.texture);
+			Destroy(mSnapshot);
+		}
+		mSnapshot = screenshotSprite;
 		PreviewImage.sprite = screenshotSprite;
 		
 	}

@@ -25,8 +25,8 @@ public class GameMenuController : MonoBehaviour
                 co.gameObject.GetComponent<Animator>().Play("UseCharm");               
                 // 0.8 s delay lets the UseCharm animation play before the level change.
                 Invoke("LoadLevelDelayed", .8f);
+                lastClickedObject = co;
             }
-            lastClickedObject = co;
            
 
 
@@ -36,7 +36,7 @@ public class GameMenuController : MonoBehaviour
 
     void LoadLevelDelayed()
     {
-        // The clicked button's m_data is used as the scene name to load.
+        // The level button's m_data is used as the scene name to load.
         Application.LoadLevel(lastClickedObject.m_data);
     }
     void OnDestroy()

@@ -129,6 +129,7 @@ public class HTManager : MonoBehaviour {
 		if(m_currentHTState == "TapCouch" && msg == "CastMagic")
 		{
 			m_catCouchParticles.SetActive(false);
+			CancelInvoke("TouchCouchState");
 			NUSingletonMonoBehaviour<NUSoundManager>.Instance.Play("Hints/013 VO LCH");
 			m_currentHTState = "TapMusic";
 			Invoke("TouchMusicState",5f);
@@ -141,6 +142,7 @@ public class HTManager : MonoBehaviour {
 		{
 			NUSingletonMonoBehaviour<NUSoundManager>.Instance.Play("Hints/020 VO LCH TK3");
 			m_musicParticles.SetActive(false);
+			CancelInvoke("TouchMusicState");
 			 
 			m_currentHTState = "TapStar";
 			Invoke("TouchStarState",3f);
@@ -149,6 +151,7 @@ public class HTManager : MonoBehaviour {
 		{
 			// The particles first jump to the camera after 0.5s, hide at 3s, and reappear on the
 			// level changer after 25s.
+			CancelInvoke("TouchStarState");
 			Invoke("HideParticles",3f);
 			Invoke("ShowParticlesCamera",0.5f);
 			m_currentHTState = "SelectLevel";
@@ -156,6 +159,8 @@ public class HTManager : MonoBehaviour {
 		} else if(m_currentHTState == "SelectLevel" && msg == "TouchedLevel")
 		{
 			m_tutorialParticles.SetActive(false);
+			// No particles or hint still due from an earlier step comes back once the tutorial is done.
+			CancelInvoke();
 			m_currentHTState = "DONE";
 			m_isTutorialActive = false;
 		}

@@ -14,6 +14,8 @@ public class LockToFrustum : MonoBehaviour
 	public eHorizSide HorizSide;
 	public eVertSide VertSide;
 	public Vector3 Offset;
+	// the offset placed by the last Attach, taken off again before the next one measures
+	Vector3 appliedOffset;
 
 	IEnumerator Start()
 	{
@@ -37,9 +39,9 @@ public class LockToFrustum : MonoBehaviour
 
 	void Attach()
 	{
-		// distance from camera to this thing
+		// distance from camera to this thing, less the depth offset applied last frame
 		Plane near = new Plane( AttachCamera.transform.forward, AttachCamera.transform.position );
-		float dist = near.GetDistanceToPoint( transform.position );
+		float dist = near.GetDistanceToPoint( transform.position ) - appliedOffset.z;
 		// An object lying on the camera plane falls back to a fixed depth of 94.
 		if ( dist == 0 )
 		{
@@ -52,11 +54,11 @@ public class LockToFrustum : MonoBehaviour
 		// width is that times the aspect.
 		float width = height * AttachCamera.aspect;
 
-		// determine position in local camera space
-		Vector3 pos = transform.localPosition;
+		// determine position in local camera space, less the offset applied last frame
+		Vector3 pos = AttachCamera.transform.InverseTransformPoint( transform.position ) - appliedOffset;
 		if ( HorizSide == eHorizSide.Left || HorizSide == eHorizSide.Right )
 		{
-			// Horizontal or vertical set to None keeps the current local coordinate.
+			// Horizontal or vertical set to None keeps the current camera-space coordinate.
 			float dir = ( HorizSide == eHorizSide.Left ) ? -1 : 1;
 			pos.x = dir * width * 0.5f;
 		}
@@ -78,10 +80,11 @@ public class LockToFrustum : MonoBehaviour
         pos.y += Offset.y;
         pos.z += Offset.z;
 
-        // transform to camera space
-        pos += AttachCamera.transform.position;
+        // transform from camera space to world space
+        pos = AttachCamera.transform.TransformPoint( pos );
 
 		transform.position = pos;
+		appliedOffset = Offset;
 	}
 
 }

@@ -226,8 +226,9 @@ public class MagicMe : MonoBehaviour
 		
 		if(index > -1)
 		{
-			// An explicit index overrides the random pick. currentMRIndex and the saved index
-			// below still record the random roll.
+			// An explicit index overrides the random pick, and currentMRIndex and the saved index
+			// below record it.
+			randomMagicIndex = index;
 			mr = magicGroup[index];
 		}
 		

@@ -71,10 +71,10 @@ public class PetWayPointAI : MonoBehaviour
     void EnteredWaypoint(GameObject waypointGO, GameObject driverGO, string type)
     {
         SphereCollider waypointCollider = waypointGO.GetComponent<SphereCollider>();
-		// Runs for any driver entering any waypoint, not only this pet. The waypoint object must
-		// carry WaypointTriggers.
+		// Every pet hears every driver; only the pet that drove in reacts to the prop. The waypoint
+		// object must carry WaypointTriggers.
 		PropMountPoint mountPoint = waypointGO.GetComponent<WaypointTriggers>().m_dependancyMountPoint;
-		if(mountPoint!=null && mountPoint.m_propGO!=null)
+		if(driverGO == this.gameObject && mountPoint!=null && mountPoint.m_propGO!=null)
 		{
 			string animatName = m_locomoationAnimationName;
 			if(animatName!=null)

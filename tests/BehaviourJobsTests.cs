@@ -1,4 +1,5 @@
 // J25: the camera, motion and effect scripts, each seen through the player in the scene that holds it.
+using UnityEngine;
 using Xunit;
 
 public class BehaviourJobsTests
@@ -18,8 +19,29 @@ public class BehaviourJobsTests
 		Assert.Contains("rect=(x:0.00, y:0.12, width:1.00, height:0.75)", o);
 		Assert.Contains("show ParentsButton: active=True position=(10.3, 6.8, 0.0)", o);
 		Assert.Contains("rect=(x:0.06, y:0.00, width:0.89, height:1.00)", o);
-		// CameraTracking pans towards camRight (Hazel is left of it) and zooms in as the distance grows.
-		Assert.Matches(@"position=\(0\.[1-9], 1\.0, -10\.0\).*fov=4\d\.\d\n(.*\n)*.*position=\(1\.0, 1\.0, -10\.0\).*fov=35\.0", o);
+		// CameraTracking holds still while Hazel stands within its dead zone, easing to the zoom-out FOV.
+		Assert.Matches(@"position=\(0\.0, 1\.0, -10\.0\).*fov=4[1-9]\.\d\n(.*\n)*.*position=\(0\.0, 1\.0, -10\.0\).*fov=40\.0", o);
+	}
+
+	[Fact]
+	public void J25_LockToFrustumFollowsATurnedCameraWithAFreeAxisAndADepthOffset()
+	{
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		Camera cam = Camera.main;
+		Transform button = GameObject.Find("ParentsButton").transform;
+		LockToFrustum corner = button.GetComponent<LockToFrustum>();
+		cam.transform.rotation = Quaternion.Euler(0, 30, 0);
+		corner.VertSide = LockToFrustum.eVertSide.None;
+		corner.Offset = new Vector3(0, 0, 2);
+		float depth = cam.transform.InverseTransformPoint(button.position).z;
+		Player.Run("wait 0.1");
+		Vector3 placed = button.position;
+		Player.Run("wait 0.5");
+		// It stays put on the right edge of the turned camera's view at its depth, and 2 beyond it.
+		Assert.True(Vector3.Distance(placed, button.position) < 0.001f, placed + " " + button.position);
+		Assert.Equal(depth + 2, cam.transform.InverseTransformPoint(placed).z, 3);
+		Assert.Equal(Screen.width, cam.WorldToScreenPoint(placed - cam.transform.forward * 2).x, 1);
 	}
 
 	[Fact]

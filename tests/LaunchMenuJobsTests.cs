@@ -58,6 +58,11 @@ public class LaunchMenuJobsTests
 		Assert.Contains("nobody listens to \"CharacterClicked\"", o);
 		Assert.Contains("parent=Menu state=UseCharm", o);
 		Assert.Matches("(?s)state=UseCharm.*Player: scene MainRoom", o);
+
+		// Another object clicked while UseCharm plays: the level button's scene still loads.
+		o = PlayerRun.Run(PlayerRun.NewData(), "wait 0.5", "tap @LevelButton", "wait 0.3", "tap @StartButton", "wait 0.6");
+		Assert.Contains("Player: scene MainRoom", o);
+		Assert.DoesNotContain("couldn't be loaded", o);
 	}
 
 	[Fact]

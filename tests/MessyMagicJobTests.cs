@@ -20,7 +20,7 @@ public class MessyMagicJobTests
 			"show MessyMagicUI\nwait 4.5\nshow WandUI").Split('\n'));
 		Assert.Matches("(?s)MM - 07 - Final.*sfxBadSpell.*MM - 03 - Final.*flash on.*MM - 04 - Final.*OBJ Complete.*MM - 05 - Final.*MM - 06 - Final" +
 			".*Explode: active=True.*WandUI: .*triggers=DropWand\n.*state=Title In triggers=StartCountdown\n.*Final - 3.*Final - 2.*Final - 1.*Final - GO" +
-			".*show Hazel: .*triggers=Casting.*sfxGoodSpell.*\\(1.0, 1.0, -10.0\\).*OBJ Complete:\\+*3\n.*Progress:\\+*1\n.*sfxGameWin.*MM - 26 - Final" +
+			".*show Hazel: .*triggers=Casting.*sfxGoodSpell.*show Main Camera: active=True position=\\(0.0, 1.0, -10.0\\).*OBJ Complete:\\+*3\n.*Progress:\\+*1\n.*sfxGameWin.*MM - 26 - Final" +
 			".*Lamp Star: .*triggers=.*Halo.*show Hazel: .*Spinning.*triggers=StartCountdown,Congratulations\n" +
 			"show Star1\\(Clone\\): active=True position=\\(0.0, 0.0, 0.0\\) parent=StarDrawLocation.*\nshow ExplodeEnd: active=True.*" +
 			"Magic\\(Clone\\): not found\n.*show Main Camera: active=True position=\\(0.0, 1.0, -10.0\\).*Magic\\(Clone\\): active=True", o);

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class RoomWorldJobsTests
@@ -32,6 +33,14 @@ public class RoomWorldJobsTests
 			".*show LampStarOff: active=True.*show LampSparkle: active=True.*show LampSparkle: active=False" +
 			".*play musicBoxTune.*Cast MSG:TouchedMusic.*show MusicBox: .*state=Touched.*play couchSqueak.*ClickableObject CLICKED!" +
 			".*show Character: .*triggers=Spin.*Equiping: hat.*ItemID[^,]*MagicLamp[^,]*,[^,]*MountPointID[^,]*null", o);
+	}
+
+	[Fact]
+	public void J10_CastToDefaultRecordsTheDefault()
+	{
+		string o = Room(true, "send MagicLamp CastMagicToDefault", "wait 1.2", "show LampStarOn", "tap @sevenCharm", "tap @PetZone", "wait 0.5");
+		Assert.Contains("show LampStarOn: active=True", o);
+		Assert.Matches(@"MagicLamp[\\""]*,[\\""]*MountPointID[\\""]*:null,[\\""]*MagicStateIndex[\\""]*:0\b", o);
 	}
 
 	[Fact]
@@ -81,6 +90,19 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
+	public void J14_AnotherPetEnteringTheWaypointLeavesThePetWalking()
+	{
+		PlayerRun.InProcess();
+		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 6.5", "tap @sevenCharm", "tap @PetZone" })
+			Player.Run(line);
+		Transform pet = GameObject.Find("Pet").transform;
+		float x = pet.position.x;
+		GameObject.Find("Seven").transform.position = GameObject.Find("Waypoint1").transform.position;
+		Player.Run("wait 2");
+		Assert.True(pet.position.x > x + 1, x + " " + pet.position.x);
+	}
+
+	[Fact]
 	public void J15_ViewfinderAndPhoto()
 	{
 		string o = Room(true, "send CameraButton OnClick", "show GameUI", "show Viewfinder", "show PhotoAlbum", "gyro 30 10 0", "show \"Main Camera\"",
@@ -90,6 +112,21 @@ public class RoomWorldJobsTests
 			@".*show Main Camera: .* rotation=\(58.5, 343.3, 340.6\).*play sfxCameraClick.*show Viewfinder: .*triggers=Snapshot" +
 			@".*show PictureCamera: .* rotation=\(58.5, 343.3, 340.6\).*show PreviewImage: .* sprite=1280x720.*show PhotoAlbum: active=True" +
 			@".*play sfxButtonClick.*show CameraUI: active=False.*show GameUI: active=True.*show Main Camera: .* rotation=\(-?0.0, 0.0, 0.0\)", o);
+	}
+
+	[Fact]
+	public void J15_ANewPictureReleasesTheLastOne()
+	{
+		PlayerRun.InProcess();
+		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture", "wait 0.6" })
+			Player.Run(line);
+		CameraViewfinder viewfinder = GameObject.Find("Viewfinder").GetComponent<CameraViewfinder>();
+		Sprite first = viewfinder.PreviewImage.sprite;
+		Texture2D firstTexture = first.texture;
+		Player.Run("send Viewfinder TakeAPicture");
+		Player.Run("wait 0.6");
+		Assert.True(first == null && firstTexture == null);
+		Assert.True(viewfinder.PreviewImage.sprite != null && viewfinder.PreviewImage.sprite.texture != null);
 	}
 
 	[Fact]
