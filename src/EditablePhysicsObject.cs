@@ -11,6 +11,7 @@ public class EditablePhysicsObject : MonoBehaviour
     /// messages for them.
     /// </summary>
     public bool m_grouped;
+    Material m_originalMaterial;
     void Awake()
     {
         if (!m_grouped)
@@ -52,7 +53,7 @@ public class EditablePhysicsObject : MonoBehaviour
     {
         if(gameObject.rigidbody != null)
         {
-            if (NUSingleton<GlobalDataStore>.Instance.m_EditorMode && gameObject.rigidbody.constraints == RigidbodyConstraints.None)
+            if (NUSingleton<GlobalDataStore>.Instance.m_EditorMode && gameObject.rigidbody.constraints != (RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation))
             {
                 gameObject.rigidbody.constraints = RigidbodyConstraints.FreezePositionX | RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;   
             }
@@ -79,6 +80,7 @@ public class EditablePhysicsObject : MonoBehaviour
             return;
         }
 
+        m_originalMaterial = gameObject.GetComponent<MeshRenderer>().sharedMaterial;
         gameObject.GetComponent<MeshRenderer>().material = EditingObjectMaterial;
 
         if (gameObject.rigidbody != null)
@@ -99,9 +101,10 @@ public class EditablePhysicsObject : MonoBehaviour
             return;
         }
 
-        // This destroys the renderer's instanced material rather than restoring one. Kinematic is
-        // reverted only when the same early-return checks pass as on select.
+        // This destroys the renderer's instanced editing material and restores the one saved on
+        // select. Kinematic is reverted only when the same early-return checks pass as on select.
         DestroyImmediate(renderer.material);
+        renderer.material = m_originalMaterial;
 
         if (gameObject.rigidbody != null)
         {

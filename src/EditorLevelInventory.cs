@@ -273,13 +273,13 @@ public class EditorLevelInventory : NUSingleton<EditorLevelInventory>{
         return File.Exists(Application.persistentDataPath + "/PersistantLevelData.json");
     }
     /// <summary>
-    /// Loading is skipped when the item catalogue is non-empty. A missing file sets m_bIsFistLaunch
-    /// and leaves placedItems unchanged.
+    /// Loading is skipped when placed records are already held, so a second call cannot load them
+    /// twice. A missing file sets m_bIsFistLaunch and leaves placedItems unchanged.
     /// </summary>
     public void LoadInventoryFromPersistentStore(string fileName)
     {
 		
-        if (items.Count > 0)
+        if (placedItems.Count > 0)
         {
             return;
         }
@@ -320,8 +320,8 @@ public class EditorLevelInventory : NUSingleton<EditorLevelInventory>{
 	            levelItemContainerList.Add(EditorLevelItemContainer.DeserializeFromJSON((string)item));
 				Debug.Log("Deserialized Item: "+item);
 	        }
-			// Replaces each level key found in the file. Levels absent from the file keep any
-			// entries already held.
+			// Sets each level key found in the file; loading starts from no records, so levels
+			// absent from the file hold none.
 			placedItems[keyPair.Key] = levelItemContainerList;
 			
 			

@@ -105,10 +105,9 @@ public class EditorSceneController : MonoBehaviour {
         foreach (NULevelAsset levelAsset in level.levelAssets)
         {
             NUItem item = NUSingleton<NUItemDatabase>.Instance.GetItemById(levelAsset.id);
-            // An unknown asset ID stops loading entirely, so every later asset in the level is
-            // skipped too.
+            // An asset with an unknown ID is skipped; the later assets still load.
             if (item == null)
-                return;
+                continue;
             foreach (NUAssetContainer container in item.assets)
             {
                 if (container.id == NUAssetContainer.Identifier.Prefab)

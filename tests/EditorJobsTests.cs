@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using MiniJSON;
+using UnityEngine;
 using Xunit;
 
 public class EditorJobsTests
@@ -49,6 +50,19 @@ public class EditorJobsTests
 	}
 
 	[Fact]
+	public void J17_EditLevelPinsABodyThatHasPartialConstraints()
+	{
+		List<string> shown = PlayerRun.InProcess();
+		foreach (string line in ToEditor)
+			Player.Run(line);
+		GameObject.Find("Lamp").GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY;
+		Player.Run("send EditLevelButton OnClick");
+		Player.Run("show Lamp");
+		Host.ResetWorld();
+		Assert.Contains("show Lamp: active=True position=(2.5, 0.0, 2.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=FreezePositionX, FreezePositionZ, FreezeRotation", string.Join("\n", shown));
+	}
+
+	[Fact]
 	public void J17_ReenteringTheEditorLeftInEditModeStartsInPlayMode()
 	{
 		string o = PlayerRun.Run(Lines("send EditLevelButton OnClick", "send BackButton OnClick", "send EditorButton OnClick",
@@ -71,7 +85,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J18_RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdStopsTheRest()
+	public void J18_RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdIsSkipped()
 	{
 		// A saved item database (read before the bundled one) naming a prefab with a rigidbody.
 		string data = PlayerRun.NewData();
@@ -82,9 +96,11 @@ public class EditorJobsTests
 		foreach (string id in new[] { "max", "nothing", "lamp" })
 			level.AddLevelAsset(new NULevelAsset { id = id, position = new UnityEngine.Vector3(3, 1, 2), rotation = new UnityEngine.Vector3(0, 90, 0) });
 		File.WriteAllText(Path.Combine(data, "Levels.json"), Json.Serialize(new Dictionary<string, object> { { "levels", new List<object> { level.SerializeToJSON() } } }));
-		string o = PlayerRun.Run(data, Lines("show Max(Clone)", "show lamp(Clone)"));
+		string o = PlayerRun.Run(data, Lines("show Max(Clone)", "show lamp(Clone)", "send EditLevelButton OnClick", "send PlayLevelButton OnClick"));
 		Assert.Contains("show Max(Clone): active=True position=(3.0, 3.0, 2.0) parent=none", o);
-		Assert.Contains("show lamp(Clone): not found", o);
+		// The asset after the unknown one is rebuilt, and kept by the next save beside the scene's own lamp.
+		Assert.Contains("show lamp(Clone): active=True position=(3.0, 1.0, 2.0) parent=none", o);
+		Assert.Equal(2, SavedIds(data).Count(id => id == "lamp"));
 	}
 
 	[Fact]
