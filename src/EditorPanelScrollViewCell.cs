@@ -165,7 +165,11 @@ public class EditorPanelScrollViewCell : MonoBehaviour {
                     if(hitPropMount == null) {
                         return;
                     }
-                    PropMountPoint mountPoint = hitPropMount.GetRandomMountPoint().GetComponent<PropMountPoint>();
+                    GameObject freeMount = hitPropMount.GetRandomMountPoint();
+                    if(freeMount == null) {
+                        return;
+                    }
+                    PropMountPoint mountPoint = freeMount.GetComponent<PropMountPoint>();
                     var anObject = (GameObject)Instantiate(Resources.Load(asset.assetRef,typeof(GameObject)));
                     anObject.AddComponent<PStoreObject>().prefabID = m_EditorItem.id;
                     

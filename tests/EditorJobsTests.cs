@@ -133,6 +133,26 @@ public class EditorJobsTests
 	}
 
 	[Fact]
+	public void J19_DropOnAFullPropMountPlacesNothingAndTheNextDragIsTheCellsOwn()
+	{
+		List<string> shown = PlayerRun.InProcess();
+		foreach (string line in Lines("send EditLevelButton OnClick"))
+			Player.Run(line);
+		List<PropMountPoint> mounts = GameObject.Find("PropMount").GetComponent<PropMountPointController>().m_mountPoints;
+		mounts.ForEach(mp => mp.m_isTaken = true);
+		Player.Run("drag @OutfitCell @PropMount");
+		// A mount is freed; the teapot cell's drag places the teapot, not the outfit.
+		mounts[0].m_isTaken = false;
+		foreach (string line in new[] { "drag @TeapotCell @PropMount", "show teapot(Clone)", "show hazelHat01(Clone)" })
+			Player.Run(line);
+		string log = string.Join("\n", Host.Log);
+		Host.ResetWorld();
+		Assert.DoesNotContain("NullReferenceException", log);
+		Assert.Contains(shown, l => l.StartsWith("show teapot(Clone): active=True position=(3.0, 0.5, 0.0)"));
+		Assert.Contains("show hazelHat01(Clone): not found", shown);
+	}
+
+	[Fact]
 	public void J20_SpawnPointSpawnsTheChosenCharacterElseDan()
 	{
 		string o = PlayerRun.Run(PlayerRun.NewData(), "wait 1", "send JackButton OnClick", "send EditorButton OnClick", "show Jack(Clone)",
