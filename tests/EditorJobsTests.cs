@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using MiniJSON;
+using UnityEngine;
 using Xunit;
 
 public class EditorJobsTests
@@ -49,6 +50,19 @@ public class EditorJobsTests
 	}
 
 	[Fact]
+	public void J17_EditLevelPinsABodyThatHasPartialConstraints()
+	{
+		List<string> shown = PlayerRun.InProcess();
+		foreach (string line in ToEditor)
+			Player.Run(line);
+		GameObject.Find("Lamp").GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY;
+		Player.Run("send EditLevelButton OnClick");
+		Player.Run("show Lamp");
+		Host.ResetWorld();
+		Assert.Contains("show Lamp: active=True position=(2.5, 0.0, 2.0) parent=none velocity=(0.0, 0.0, 0.0) constraints=FreezePositionX, FreezePositionZ, FreezeRotation", string.Join("\n", shown));
+	}
+
+	[Fact]
 	public void J17_ReenteringTheEditorLeftInEditModeStartsInPlayMode()
 	{
 		string o = PlayerRun.Run(Lines("send EditLevelButton OnClick", "send BackButton OnClick", "send EditorButton OnClick",
@@ -71,7 +85,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J18_RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdStopsTheRest()
+	public void J18_RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdIsSkipped()
 	{
 		// A saved item database (read before the bundled one) naming a prefab with a rigidbody.
 		string data = PlayerRun.NewData();
@@ -82,9 +96,11 @@ public class EditorJobsTests
 		foreach (string id in new[] { "max", "nothing", "lamp" })
 			level.AddLevelAsset(new NULevelAsset { id = id, position = new UnityEngine.Vector3(3, 1, 2), rotation = new UnityEngine.Vector3(0, 90, 0) });
 		File.WriteAllText(Path.Combine(data, "Levels.json"), Json.Serialize(new Dictionary<string, object> { { "levels", new List<object> { level.SerializeToJSON() } } }));
-		string o = PlayerRun.Run(data, Lines("show Max(Clone)", "show lamp(Clone)"));
+		string o = PlayerRun.Run(data, Lines("show Max(Clone)", "show lamp(Clone)", "send EditLevelButton OnClick", "send PlayLevelButton OnClick"));
 		Assert.Contains("show Max(Clone): active=True position=(3.0, 3.0, 2.0) parent=none", o);
-		Assert.Contains("show lamp(Clone): not found", o);
+		// The asset after the unknown one is rebuilt, and kept by the next save beside the scene's own lamp.
+		Assert.Contains("show lamp(Clone): active=True position=(3.0, 1.0, 2.0) parent=none", o);
+		Assert.Equal(2, SavedIds(data).Count(id => id == "lamp"));
 	}
 
 	[Fact]
@@ -114,6 +130,26 @@ public class EditorJobsTests
 		string after = o.Substring(o.IndexOf("show TeaSet: not found"));
 		Assert.Contains("text=\"1\"", after);
 		Assert.Contains("color=RGBA(0.294, 0.890, 0.000, 1.000)", after);
+	}
+
+	[Fact]
+	public void J19_DropOnAFullPropMountPlacesNothingAndTheNextDragIsTheCellsOwn()
+	{
+		List<string> shown = PlayerRun.InProcess();
+		foreach (string line in Lines("send EditLevelButton OnClick"))
+			Player.Run(line);
+		List<PropMountPoint> mounts = GameObject.Find("PropMount").GetComponent<PropMountPointController>().m_mountPoints;
+		mounts.ForEach(mp => mp.m_isTaken = true);
+		Player.Run("drag @OutfitCell @PropMount");
+		// A mount is freed; the teapot cell's drag places the teapot, not the outfit.
+		mounts[0].m_isTaken = false;
+		foreach (string line in new[] { "drag @TeapotCell @PropMount", "show teapot(Clone)", "show hazelHat01(Clone)" })
+			Player.Run(line);
+		string log = string.Join("\n", Host.Log);
+		Host.ResetWorld();
+		Assert.DoesNotContain("NullReferenceException", log);
+		Assert.Contains(shown, l => l.StartsWith("show teapot(Clone): active=True position=(3.0, 0.5, 0.0)"));
+		Assert.Contains("show hazelHat01(Clone): not found", shown);
 	}
 
 	[Fact]
