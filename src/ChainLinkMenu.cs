@@ -267,7 +267,10 @@ public class ChainLinkMenu : MonoBehaviour {
 					StartCoroutine(MoveToOrigin(currClo.m_linkObject, new Vector3(0, 0, 0), 1.0f));
 					currClo = currClo.m_next_clo;
 					prevICO = ICO;
-				} 
+				} else {
+					// Nothing to pull in (the next slot is empty), so the walk ends here.
+					endOfCLOChain = true;
+				}
 			}
 		}
 	}
@@ -475,9 +478,8 @@ public class ChainLinkMenu : MonoBehaviour {
 				if (clo != null) {
 					if (clo.m_linkObject != null) {
 						clo.m_linkObject.layer = clo.gameObject.layer;
+						StartCoroutine(MoveToOrigin(clo.m_linkObject, new Vector3(0, 0, 0), 1.0f));
 					}
-					// MoveToOrigin is started even when the slot has no charm.
-					StartCoroutine(MoveToOrigin(clo.m_linkObject, new Vector3(0, 0, 0), 1.0f));
 				}
 			}
 		}
@@ -550,7 +552,7 @@ public class ChainLinkMenu : MonoBehaviour {
 	private IEnumerator MoveToOrigin(GameObject go, Vector3 toPosition, float time) {
 		
 		if (go.GetComponent<InteractiveCharmObject>().m_isBeingDragged) {
-			yield return null;
+			yield break;
 		}
 		
 		Collider charmCollider = go.GetComponent<Collider>();

@@ -181,17 +181,17 @@ public class ClothingMountPointController : MonoBehaviour
                 // The socket's built-in mesh is hidden whether the asset replaces it or turns it
                 // off.
                 renderer.gameObject.SetActive(false);
-                // "default" and "off" end the whole method, not just this asset, so any assets
-                // listed after them are never equipped.
+                // "default" and "off" end only this asset; the assets listed after them are
+                // still equipped.
                 if (asset.assetRef == "default")
                 {
                     renderer.gameObject.SetActive(true);
-                    return;
+                    continue;
                 }
                 if (asset.assetRef == "off")
                 {
                     renderer.gameObject.SetActive(false);
-                    return;
+                    continue;
                 }
 
                 // assetRef is a Resources path. The prefab must carry ReparentSkinnedMesh so it

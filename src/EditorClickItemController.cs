@@ -190,7 +190,7 @@ public class EditorClickItemController : MonoBehaviour , IPointerUpHandler
             }
         }
 
-        if (m_ObjectBeingDragged == null)
+        if (m_ObjectBeingDragged == null || m_EditorItem == null)
         {
             return;
         }
@@ -391,6 +391,13 @@ public class EditorClickItemController : MonoBehaviour , IPointerUpHandler
 
             if (ico != null)
             {
+                // A placement still waiting on its delay is finished first, so that charm is the
+                // one hidden and reported, not the newly picked one.
+                if (IsInvoking("HandleSelectedObject"))
+                {
+                    CancelInvoke("HandleSelectedObject");
+                    HandleSelectedObject();
+                }
                 if (!ico.IsInMenu)
                 {
                     return;

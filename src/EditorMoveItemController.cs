@@ -47,8 +47,8 @@ public class EditorMoveItemController : MonoBehaviour
     }
     public void UIEventHandler(string eventType, string eventState, PointerEventData data)
     {
-        // Both deferred-call flags are only ever set to false in the shown code, so this guard
-        // never blocks by itself; it is kept so a pending Invoke could suppress input.
+        // A deferred call still pending after a drop sets one of these flags, so input waits until
+        // it has run.
         if (defCall2 || defCall1)
             return;
         // While the level list is open, every UI event is swallowed and only tells the menu to
@@ -155,8 +155,7 @@ public class EditorMoveItemController : MonoBehaviour
                 {
                     currentObject = hit.collider.gameObject;
                     isPropObject = currentObject.GetComponent<PropController>();
-                    // Set on any ray hit, even one on a non-prop, so a later failed drop treats
-                    // the drag as a returned prop.
+                    // Set on any ray hit, even one on a non-prop; a charm drag clears it again.
                     m_returnedProp = true;
                 }
             }
@@ -181,6 +180,8 @@ public class EditorMoveItemController : MonoBehaviour
             else if (currentCharm!= null && !currentCharm.IsInMenu)
             {
                 m_ObjectBeingDragged = eventData.pointerEnter;
+                m_draggingInGamePropObject=false;
+                m_returnedProp=false;
                 // The collider is disabled so drop raycasts hit the mount point under the object
                 // rather than the object itself.
                 m_ObjectBeingDragged.GetComponent<Collider>().enabled = false;
@@ -454,7 +455,7 @@ public class EditorMoveItemController : MonoBehaviour
         if (!success)
         {
 
-            defCall1 = false;
+            defCall1 = true;
             // Other failed drops are resolved after 0.3 s in DefferedReturn.
             Invoke("DefferedReturn",0.3f);
             return;
@@ -464,7 +465,7 @@ public class EditorMoveItemController : MonoBehaviour
         if (anim2 != null)
         {
         }
-        defCall2 = false;
+        defCall2 = true;
         // Successful drops are finished after 0.3 s in HandleSelectedObject.
         Invoke("HandleSelectedObject", 0.3f);
     }

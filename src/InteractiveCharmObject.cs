@@ -71,13 +71,13 @@ public class InteractiveCharmObject: MonoBehaviour
 	
 	public void AddToMenu(InteractiveCharmObject prev, InteractiveCharmObject next, ChainLinkObject clo)
 	{
-		if(prev != null)
+		if(prev != null && prev != this)
 		{
 			prev.next_ICO = this;
 			this.prev_ICO = prev;
 		}
 		
-		if(next != null)
+		if(next != null && next != this)
 		{
 			next.prev_ICO = this;
 			this.next_ICO = next;
@@ -173,12 +173,15 @@ public class InteractiveCharmObject: MonoBehaviour
 	void CreatePropInstance()
 	{
 		// If the item has several Prefab assets, each one is instantiated, and only the last is
-		// kept in m_propInstance.
+		// kept in m_propInstance; the earlier ones are destroyed.
 		foreach(NUAssetContainer go in m_item.assets)
 		{
 			if(go.id == NUAssetContainer.Identifier.Prefab)
 			{
-				
+				if(m_propInstance != null)
+				{
+					Destroy(m_propInstance);
+				}
 				GameObject temp=(GameObject)Instantiate((GameObject)Resources.Load(go.assetRef, typeof(GameObject)));
 				m_propInstance=temp;
 			}

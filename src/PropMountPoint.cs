@@ -46,15 +46,15 @@ public class PropMountPoint : MonoBehaviour
     }
 
     /// <summary>
-    /// Null when there is no dependency, the dependency has no prop, or the prop has no
-    /// PropController.
+    /// Null when there is no dependency, the dependency is missing or has no prop, or the prop
+    /// has no PropController.
     /// </summary>
     public string GetSupportAninationState()
     {
-        if(m_mountPointDependency.Count>0)
+        if(m_mountPointDependency.Count>0 && m_mountPointDependency[0]!=null)
         {
             PropMountPoint dependentPropMountPoint=m_mountPointDependency[0].GetComponent<PropMountPoint>();
-            if(dependentPropMountPoint.m_propGO!=null)
+            if(dependentPropMountPoint!=null && dependentPropMountPoint.m_propGO!=null)
             {
                 PropController dependentPropController=dependentPropMountPoint.m_propGO.GetComponent<PropController>();
                 if(dependentPropController!=null)

@@ -112,6 +112,14 @@ public class PropMountPointController : MonoBehaviour
 				}
 			}
 		}
+		//random picks missed: take the first open mountpoint
+		for(int i=0;mountPoint==null && i<m_mountPoints.Count;i++)
+		{
+			if(m_mountPoints[i]!=null && m_mountPoints[i].m_isTaken!=true)
+			{
+				mountPoint=m_mountPoints[i];
+			}
+		}
 		if(mountPoint!=null)
 		{
 			return mountPoint.gameObject;

@@ -103,6 +103,28 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
+	public void J8_PickingAnotherCharmRightAfterPlacingHidesThePlacedOne()
+	{
+		string o = Room("tap @armchairCharm", "tap @LargePropZone", "tap @lampCharm", "wait 1", "show armchairCharm", "show lampCharm",
+			"tap @MediumPropZone", "wait 1", "show lamp(Clone)");
+		Assert.Contains("show armchairCharm: active=False", o);
+		Assert.Matches(@"show lampCharm: active=True .*bools=Selected", o);
+		Assert.Contains(string.Format(Place, "lamp"), o);
+		Assert.Contains("show lamp(Clone): active=True", o);
+	}
+
+	[Fact]
+	public void J8_AfterPlacingTheLastSlotsCharmCancelAndPlacingStillWork()
+	{
+		string o = Room("tap @plantCharm", "tap @MediumPropZone", "wait 1.5", "tap @posieCharm", "tap @Floor", "wait 1.2",
+			"tap @armchairCharm", "tap @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)");
+		Assert.Contains("Sound: play sfxToolReplace", o);
+		Assert.DoesNotContain("NullReferenceException", o);
+		Assert.Contains("show armchairCharm: active=False", o);
+		Assert.Contains("show armchair(Clone): active=True", o);
+	}
+
+	[Fact]
 	public void J9_DragAPlacedPropToAnotherMountThenToNowhere()
 	{
 		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "drag @armchair(Clone) @LargePropZone", "wait 0.5",
@@ -115,6 +137,18 @@ public class RoomWheelJobsTests
 		Assert.Contains("show armchair(Clone): active=False", o);
 		Assert.Contains("show armchairCharm: active=True position=(-3.5, 2.8, -6.0)", o);
 		Assert.Contains("show teapotCharm: active=False position=(-3.5, -0.8, -6.0) parent=OffscreenCharms", o);
+	}
+
+	[Fact]
+	public void J9_ADragStartedRightAfterADropIsIgnored()
+	{
+		string data = PlayerRun.NewData();
+		string o = RoomIn(data, "tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @sevenCharm", "tap @PetZone", "wait 1.5",
+			"drag @armchair(Clone) @LargePropZone", "drag @seven(Clone) 329 140", "wait 1.5", "show seven(Clone)", "show armchairCharm");
+		Assert.Equal(2, Regex.Matches(o, string.Format(Place, "armchair")).Count);
+		Assert.Contains("show seven(Clone): active=True position=(-5.0, -3.5, 1.0)", o);
+		Assert.Contains("show armchairCharm: active=False", o);
+		Assert.Matches(@"seven\\+"",\\+""MountPointID\\+"":\\+""PetProp1", File.ReadAllText(Path.Combine(data, "PersistantLevelData.json")));
 	}
 
 	[Fact]
@@ -150,6 +184,22 @@ public class RoomWheelJobsTests
 		Assert.Matches(@"Equiping: hair\n(.*\n){3}.*Equiping: pants\n(.*\n){3}.*Equiping: hat\n", o);
 		Assert.Matches(@"show hazelHair02\(Clone\): active=True .*parent=Sockets\nshow HatSocket: active=False.*\nshow DressSocket: active=True", o);
 		Assert.Matches(@"show hazelHair02\(Clone\): not found\nshow DressSocket: active=True", o);
+	}
+
+	[Fact]
+	public void J11_AnOffPieceListedFirstStillEquipsTheRest()
+	{
+		// The catalogue in the data folder lists the second outfit's "off" hat before its hair and pants.
+		string data = PlayerRun.NewData();
+		string off = @"{\""id\"":\""Prefab\"",\""assetRef\"":\""off\"",\""tag\"":\""hat\""}";
+		string hair = @"{\""id\"":\""Prefab\"",\""assetRef\"":\""Outfits/hazelHair02\""";
+		string db = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "ItemDatabase.json"));
+		File.WriteAllText(Path.Combine(data, "ItemDatabase.json"), db.Replace("," + off, "").Replace(hair, off + "," + hair));
+		string o = RoomIn(data, "tap @Character", "wait 1.2", "tap @Character", "wait 1.2", "show hazelHair02(Clone)", "show hazelPants02(Clone)", "show HatSocket");
+		Assert.Matches(@"Equiping: hat\n.*Equiping: hair\n(.*\n){3}.*Equiping: pants\n", o);
+		Assert.Contains("show hazelHair02(Clone): active=True", o);
+		Assert.Contains("show hazelPants02(Clone): active=True", o);
+		Assert.Contains("show HatSocket: active=False", o);
 	}
 
 	[Fact]

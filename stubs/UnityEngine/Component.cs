@@ -53,6 +53,7 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Scene.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { Scene.s_invokes.RemoveAll(i => i.owner == (object)this); }
 		public void CancelInvoke(string methodName) { Scene.s_invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName); }
+		public bool IsInvoking(string methodName) { return Scene.s_invokes.Exists(i => i.owner == (object)this && i.name == methodName); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Scene.StartRoutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
