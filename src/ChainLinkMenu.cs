@@ -235,8 +235,14 @@ public class ChainLinkMenu : MonoBehaviour {
 			while (!endOfCLOChain) {
 				InteractiveCharmObject ICO = null;
 				if (currClo.m_next_clo == null) {
-					if(currClo.m_linkObject != null) {
-						ICO = currClo.m_linkObject.GetComponent<InteractiveCharmObject>().next_ICO;
+					GameObject lastCharm = currClo.m_linkObject;
+					// The emptied slot is the last one: its placed charm, still in the ring after the
+					// previous slot's charm, gives the next charm to pull in.
+					if(lastCharm == null && prevICO == null && currClo.m_prev_clo != null && currClo.m_prev_clo.m_linkObject != null) {
+						lastCharm = currClo.m_prev_clo.m_linkObject.GetComponent<InteractiveCharmObject>().next_ICO.gameObject;
+					}
+					if(lastCharm != null) {
+						ICO = lastCharm.GetComponent<InteractiveCharmObject>().next_ICO;
 						if(ICO != null && ICO.current_CLO != null) {
 							// A charm already sitting in the anchor slot is not pulled again.
 							if(ICO.current_CLO.isAnchor) {

@@ -40,7 +40,9 @@ public class GameMenuController : MonoBehaviour
         Application.LoadLevel(lastClickedObject.m_data);
     }
     void OnDestroy()
-    {}
+    {
+        NUBroadcastMessenger<string, ClickableObject>.RemoveListener("ClickableObject", MsgHdl);
+    }
 	
 	// Update is called once per frame
 	void Update () 

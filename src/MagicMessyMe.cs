@@ -144,8 +144,16 @@ public class MagicMessyMe : MagicMe
 
 	public void CastMagicForMemoryGame()
 	{
-		// CastMagic already forwards the cast to the children.
+		// CastMagic already forwards the cast to the children, so they are not cast again here.
 		CastMagic();
+
+		if(m_lMessyChildren!=null)
+		{
+			foreach(MagicMessyMe mm in m_lMessyChildren)
+			{
+				mm.requiredMagicCasts = requiredMagicCasts;
+			}
+		}
 	}
 
 

@@ -45,6 +45,20 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
+	public void J25_CameraTrackingPansOnceHazelLeavesItsDeadZone()
+	{
+		PlayerRun.InProcess();
+		Player.Run("wait 0.5");
+		foreach (string line in new[] { "send MessyMagicButton OnClick", "wait 27", "send MessyMagicUI OnCountdownComplete", "wait 1" })
+			Player.Run(line);
+		GameObject.Find("HazelMagicalMayhem").transform.position = new Vector3(-3, 0, 3);
+		Player.Run("wait 2");
+		// Hazel left of the camera: it eases towards camRight.
+		Assert.True(Camera.main.transform.position.x > 0.9f, Camera.main.transform.position.ToString());
+		Host.ResetWorld();
+	}
+
+	[Fact]
 	public void J25_MotionAndScale()
 	{
 		string o = Run("wait 0.5", "show MenuStar", "show StartGlow", "show Sparkles", "wait 0.5", "show MenuStar", "show StartGlow",

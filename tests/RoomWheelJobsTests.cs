@@ -116,8 +116,10 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J8_AfterPlacingTheLastSlotsCharmCancelAndPlacingStillWork()
 	{
-		string o = Room("tap @plantCharm", "tap @MediumPropZone", "wait 1.5", "tap @posieCharm", "tap @Floor", "wait 1.2",
-			"tap @armchairCharm", "tap @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)");
+		string o = Room("tap @plantCharm", "tap @MediumPropZone", "wait 1.5", "show teapotCharm", "tap @posieCharm", "tap @Floor", "wait 1.2",
+			"tap @armchairCharm", "tap @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)", "drag @sevenCharm @posieCharm", "wait 1");
+		// The ring's next charm comes into the emptied last slot.
+		Assert.Contains("show teapotCharm: active=True position=(-3.5, -0.8, -6.0)", o);
 		Assert.Contains("Sound: play sfxToolReplace", o);
 		Assert.DoesNotContain("NullReferenceException", o);
 		Assert.Contains("show armchairCharm: active=False", o);
