@@ -26,8 +26,7 @@ public class BehaviourJobsTests
 	[Fact]
 	public void J25_LockToFrustumFollowsATurnedCameraWithAFreeAxisAndADepthOffset()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
+		PlayerRun.InProcess("wait 0.5");
 		Camera cam = Camera.main;
 		Transform button = GameObject.Find("ParentsButton").transform;
 		LockToFrustum corner = button.GetComponent<LockToFrustum>();
@@ -47,10 +46,7 @@ public class BehaviourJobsTests
 	[Fact]
 	public void J25_CameraTrackingPansOnceHazelLeavesItsDeadZone()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		foreach (string line in new[] { "send MessyMagicButton OnClick", "wait 27", "send MessyMagicUI OnCountdownComplete", "wait 1" })
-			Player.Run(line);
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick", "wait 27", "send MessyMagicUI OnCountdownComplete", "wait 1");
 		GameObject.Find("HazelMagicalMayhem").transform.position = new Vector3(-3, 0, 3);
 		Player.Run("wait 2");
 		// Hazel left of the camera: it eases towards camRight.

@@ -52,9 +52,7 @@ public class EditorJobsTests
 	[Fact]
 	public void J17_EditLevelPinsABodyThatHasPartialConstraints()
 	{
-		List<string> shown = PlayerRun.InProcess();
-		foreach (string line in ToEditor)
-			Player.Run(line);
+		List<string> shown = PlayerRun.InProcess(ToEditor);
 		GameObject.Find("Lamp").GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY;
 		Player.Run("send EditLevelButton OnClick");
 		Player.Run("show Lamp");
@@ -135,9 +133,7 @@ public class EditorJobsTests
 	[Fact]
 	public void J19_DropOnAFullPropMountPlacesNothingAndTheNextDragIsTheCellsOwn()
 	{
-		List<string> shown = PlayerRun.InProcess();
-		foreach (string line in Lines("send EditLevelButton OnClick"))
-			Player.Run(line);
+		List<string> shown = PlayerRun.InProcess(Lines("send EditLevelButton OnClick"));
 		List<PropMountPoint> mounts = GameObject.Find("PropMount").GetComponent<PropMountPointController>().m_mountPoints;
 		mounts.ForEach(mp => mp.m_isTaken = true);
 		Player.Run("drag @OutfitCell @PropMount");

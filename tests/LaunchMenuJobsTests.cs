@@ -8,14 +8,6 @@ using Xunit;
 
 public class LaunchMenuJobsTests
 {
-	// In-process run of the player's lines where the input depends on what the game shows (J3, J4).
-	static List<string> StartInProcess()
-	{
-		List<string> shown = PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		return shown;
-	}
-
 	[Fact]
 	public void J1_LaunchBootsThenLoadsMenuAndKeepsBootObjects()
 	{
@@ -69,7 +61,7 @@ public class LaunchMenuJobsTests
 	public void J3_LoadingScreenOutlivesTheSceneChange()
 	{
 		const string name = "Loading Screen(Clone)";
-		List<string> shown = StartInProcess();
+		List<string> shown = PlayerRun.InProcess("wait 0.5");
 		LoadingScreen.LoadScene(1, 0);
 		Player.Run("send \"" + name + "\" LoadScreenFadedIn");
 		Player.Run("wait 0.5");
@@ -92,7 +84,7 @@ public class LaunchMenuJobsTests
 	[Fact]
 	public void J4_ParentalGateRightTwoFingerSwipeCallsHandler()
 	{
-		List<string> shown = StartInProcess();
+		List<string> shown = PlayerRun.InProcess("wait 0.5");
 		Player.Run("send BabyGate ToggleActive");
 		string dir = Direction(shown);
 		Player.Run("swipe " + dir + " 1");
@@ -106,7 +98,7 @@ public class LaunchMenuJobsTests
 	[Fact]
 	public void J4_WrongDirectionOnlyClosesAndFadeOutHides()
 	{
-		List<string> shown = StartInProcess();
+		List<string> shown = PlayerRun.InProcess("wait 0.5");
 		Player.Run("send BabyGate ToggleActive");
 		string dir = Direction(shown), wrong = dir == "up" ? "down" : "up";
 		Player.Run("swipe " + wrong + " 2");

@@ -34,9 +34,7 @@ public class MessyMagicJobTests
 	[Fact]
 	public void J21_CastCountingStarSplitAndStarDecay()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		Player.Run("send MessyMagicButton OnClick");
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
 		GameObject explode = GameObject.Find("Bookcase").transform.FindChild("Explode").gameObject;
 		CreateParticle trail = explode.GetComponent<CreateParticle>();
@@ -79,9 +77,7 @@ public class MessyMagicJobTests
 	[Fact]
 	public void J21_MessyChildCastOnceAndObjectWithoutMaterialCasts()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		Player.Run("send MessyMagicButton OnClick");
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
 		MagicMessyMe armchair = GameObject.Find("Armchair").GetComponent<MagicMessyMe>();
 		MagicMessyMe teapot = GameObject.Find("Teapot").GetComponent<MagicMessyMe>();
@@ -104,9 +100,7 @@ public class MessyMagicJobTests
 	[Fact]
 	public void J21_GoodSpellOnTargetWithAnEmptyRoomSlot()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		Player.Run("send MessyMagicButton OnClick");
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		GameObject.Find("SpellBounds").GetComponent<RoomObjects>().roomObjects[1] = null;
 		GameObject.Find("Hazel").GetComponent<CastSpell>().target = GameObject.Find("Teapot");
 		Player.Run("send Hazel Cast");
@@ -119,13 +113,9 @@ public class MessyMagicJobTests
 	[Fact]
 	public void J21_OneCastCountsOnceInARoundAfterAnother()
 	{
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		Player.Run("send MessyMagicButton OnClick");
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		// A fresh world in the same process: the first round's game manager is gone.
-		PlayerRun.InProcess();
-		Player.Run("wait 0.5");
-		Player.Run("send MessyMagicButton OnClick");
+		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		GameObject.Find("Lamp").GetComponent<MagicMessyMe>().CastMagic();
 		Assert.Single(Host.Log, l => l.Contains("OBJ Complete"));
 	}

@@ -43,8 +43,8 @@ public static class PlayerRun
 		return Run(NewData(), lines);
 	}
 
-	/// <summary>The player in this process from the boot scene, for lines that depend on what the game shows; what it prints is collected.</summary>
-	public static List<string> InProcess()
+	/// <summary>The player in this process from the boot scene, running the given lines, for lines that depend on what the game shows; what it prints is collected.</summary>
+	public static List<string> InProcess(params string[] lines)
 	{
 		List<string> shown = new List<string>();
 		Player.Output = shown.Add;
@@ -52,6 +52,8 @@ public static class PlayerRun
 		Scenes.Register();
 		Host.PersistentDataPath = NewData();
 		Host.LoadFirstScene("Boot");
+		foreach (string line in lines)
+			Player.Run(line);
 		return shown;
 	}
 }

@@ -24,9 +24,7 @@ public class RoomWheelJobsTests
 	[Fact]
 	public void J6_WheelHoldsTheRoomsCharms()
 	{
-		List<string> shown = PlayerRun.InProcess();
-		foreach (string line in ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show Hazel(Clone)" }))
-			Player.Run(line);
+		List<string> shown = PlayerRun.InProcess(ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show Hazel(Clone)" }).ToArray());
 		string o = string.Join("\n", shown);
 		ChainLinkMenu wheel = GameObject.Find("PropsWheel").GetComponent<ChainLinkMenu>();
 		Assert.Equal("seven hazel posie armchair bookcase lamp plant teapot cupcake hazelOutfit01",

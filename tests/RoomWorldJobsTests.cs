@@ -92,9 +92,7 @@ public class RoomWorldJobsTests
 	[Fact]
 	public void J14_AnotherPetEnteringTheWaypointLeavesThePetWalking()
 	{
-		PlayerRun.InProcess();
-		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 6.5", "tap @sevenCharm", "tap @PetZone" })
-			Player.Run(line);
+		PlayerRun.InProcess("wait 0.5", "send RoomButton OnClick", "wait 6.5", "tap @sevenCharm", "tap @PetZone");
 		Transform pet = GameObject.Find("Pet").transform;
 		float x = pet.position.x;
 		GameObject.Find("Seven").transform.position = GameObject.Find("Waypoint1").transform.position;
@@ -117,9 +115,7 @@ public class RoomWorldJobsTests
 	[Fact]
 	public void J15_ANewPictureReleasesTheLastOne()
 	{
-		PlayerRun.InProcess();
-		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture", "wait 0.6" })
-			Player.Run(line);
+		PlayerRun.InProcess("wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture", "wait 0.6");
 		CameraViewfinder viewfinder = GameObject.Find("Viewfinder").GetComponent<CameraViewfinder>();
 		Sprite first = viewfinder.PreviewImage.sprite;
 		Texture2D firstTexture = first.texture;
@@ -146,10 +142,8 @@ public class RoomWorldJobsTests
 	{
 		// The boot objects made a second time, as each in-process start makes them.
 		PlayerRun.InProcess();
-		PlayerRun.InProcess();
-		foreach (string line in new[] { "wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture",
-			"wait 0.6", "send Viewfinder OnPictureTaken", "send Viewfinder ShareToFacebook", "send Viewfinder ShareToTwitter" })
-			Player.Run(line);
+		PlayerRun.InProcess("wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture",
+			"wait 0.6", "send Viewfinder OnPictureTaken", "send Viewfinder ShareToFacebook", "send Viewfinder ShareToTwitter");
 		string o = string.Join("\n", UnityEngine.Host.Log);
 		UnityEngine.Host.ResetWorld();
 		Assert.Single(Regex.Matches(o, "loginWithReadPermissions|Facebook.postImage"));
