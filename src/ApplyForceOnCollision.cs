@@ -15,7 +15,7 @@ public class ApplyForceOnCollision : MonoBehaviour
 
     void Awake()
     {
-        NUBroadcastMessenger.AddListener("ResetPhysicsObjects", DeactiveParticles);
+        NUBroadcastMessenger.AddListener("ResetPhysicsObjects", ResetFreezeTimer);
         applyTimer = 0.0f;
     }
 
@@ -41,7 +41,7 @@ public class ApplyForceOnCollision : MonoBehaviour
         }
     }
 
-    void DeactiveParticles()
+    void ResetFreezeTimer()
     {
         // The broadcast resets the freeze timer, which then runs only outside editor mode.
         m_initialFreezeTimer = 0.0f;
@@ -64,6 +64,6 @@ public class ApplyForceOnCollision : MonoBehaviour
 
     void OnDestroy()
     {
-        NUBroadcastMessenger.RemoveListener("ResetPhysicsObjects", DeactiveParticles);
+        NUBroadcastMessenger.RemoveListener("ResetPhysicsObjects", ResetFreezeTimer);
     }
 }

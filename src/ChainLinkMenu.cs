@@ -625,14 +625,14 @@ public class ChainLinkMenu : MonoBehaviour {
 			if (m_chainObjectsContainers[i] == null)
 				continue;
 			
-			CharmIconAnimation xb = m_chainObjectsContainers[i].GetComponent<CharmIconAnimation>();
+			CharmIconAnimation charmAnim = m_chainObjectsContainers[i].GetComponent<CharmIconAnimation>();
 			if(isDynamic) {
 				// Dynamic wheels recapture origins here because charm slots may have shifted since
 				// Awake.
-				xb.SetOrigin(xb.gameObject.transform.localPosition);
+				charmAnim.SetOrigin(charmAnim.gameObject.transform.localPosition);
 			}
- 			if (xb)
-				xb.SetMode(expanded);
+ 			if (charmAnim)
+				charmAnim.SetMode(expanded);
 		}
 	}
 
@@ -643,13 +643,13 @@ public class ChainLinkMenu : MonoBehaviour {
 			if (m_chainObjectsContainers[i] == null)
 				continue;
 
-			CharmIconAnimation xb = m_chainObjectsContainers[i].GetComponent<CharmIconAnimation>();
-			if (xb)
+			CharmIconAnimation charmAnim = m_chainObjectsContainers[i].GetComponent<CharmIconAnimation>();
+			if (charmAnim)
 			{
-				xb.CollapsedPosition = Vector3.zero;
+				charmAnim.CollapsedPosition = Vector3.zero;
 				// Only the first slot gets the callback, so it fires once rather than once per
 				// slot.
-				xb.OnChangeMode(expand, i == 0 ? callback : null, param);
+				charmAnim.OnChangeMode(expand, i == 0 ? callback : null, param);
 			}
 		}
 	}

@@ -23,18 +23,17 @@ public class CharacterSpawnPoint : MonoBehaviour {
 		// Resources/Characters with that exact name.
 		GameObject player = (GameObject)Instantiate(Resources.Load("Characters/"+chracterName, typeof(GameObject)));
 	
-		// Despite the name this is a layer index, not a bit mask.
-		int PlayerLayerMask = 2;
-		SetLayersRecursively(player, PlayerLayerMask);
+		int playerLayer = 2;
+		SetLayersRecursively(player, playerLayer);
 		if (esController != null) esController.character = player;
 	}
 
-	public static void SetLayersRecursively(GameObject go, int layerMask)
+	public static void SetLayersRecursively(GameObject go, int layer)
 	{
-		go.layer = layerMask;
+		go.layer = layer;
 		foreach (Transform child in go.transform)
 		{
-			SetLayersRecursively(child.gameObject, layerMask);
+			SetLayersRecursively(child.gameObject, layer);
 		}
 	}
 

@@ -327,10 +327,10 @@ public class EditorClickItemController : MonoBehaviour , IPointerUpHandler
             {
                 ico.SetCharmState(false);
             }
-            EditableGroupObject epo = m_ObjectBeingDragged.GetComponent<EditableGroupObject>();
-            if (epo != null)
+            EditableGroupObject groupObject = m_ObjectBeingDragged.GetComponent<EditableGroupObject>();
+            if (groupObject != null)
             {
-                epo.DeselectObejctFromEdit();
+                groupObject.DeselectObejctFromEdit();
             }
         }
 

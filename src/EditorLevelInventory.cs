@@ -150,9 +150,9 @@ public class EditorLevelInventory : NUSingleton<EditorLevelInventory>{
         List<NUItem> found = new List<NUItem>();
         foreach (NUItem item in items)
         {
-            foreach (string item_itm in item.tags)
+            foreach (string itemTag in item.tags)
             {
-                if (item_itm == tag)
+                if (itemTag == tag)
                 {
                     found.Add(item);
                 }
@@ -172,9 +172,9 @@ public class EditorLevelInventory : NUSingleton<EditorLevelInventory>{
             {
                 if (category == item_cat.id)
                 {
-                    foreach (string item_Itm in item.tags)
+                    foreach (string itemTag in item.tags)
                     {
-                        if (tag == item_Itm)
+                        if (tag == itemTag)
                         {
                             found.Add(item);
                         }
@@ -306,9 +306,9 @@ public class EditorLevelInventory : NUSingleton<EditorLevelInventory>{
 	       
 	       // The value must be a string because each level's list was serialized separately on
 	       // save.
-	       string levelConatinerArrayAsKey= (string)keyPair.Value;
+	       string levelRecordsJson= (string)keyPair.Value;
 	       
-	        List<object> myList=Json.Deserialize (levelConatinerArrayAsKey) as List<object>;
+	        List<object> myList=Json.Deserialize (levelRecordsJson) as List<object>;
 	        
 	        
 	        Debug.Log("Reading Array: "+ myList);

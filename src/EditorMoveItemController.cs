@@ -100,7 +100,7 @@ public class EditorMoveItemController : MonoBehaviour
     {
         if (data.pointerEnter != null)
         {
-            var go = data.pointerEnter.GetComponent<InteractiveCharmObject>();
+            var enteredCharm = data.pointerEnter.GetComponent<InteractiveCharmObject>();
             InteractiveCharmObject charmob = null;
             if (m_ObjectBeingDragged != null)
                 charmob = m_ObjectBeingDragged.GetComponent<InteractiveCharmObject>();
@@ -108,9 +108,9 @@ public class EditorMoveItemController : MonoBehaviour
             {
                 return charmob.IsInMenu;
             }
-            if (go != null)
+            if (enteredCharm != null)
             {
-                return go.IsInMenu;
+                return enteredCharm.IsInMenu;
             }
         }
         return false;
@@ -143,7 +143,7 @@ public class EditorMoveItemController : MonoBehaviour
 
 
             InteractiveCharmObject currentCharm = currentObject.GetComponent<InteractiveCharmObject>();
-            PropController isPropObject = null;
+            PropController hitProp = null;
             if (currentCharm == null)
             {
                 // Z of 0 is enough because ScreenPointToRay only uses x and y.
@@ -154,26 +154,26 @@ public class EditorMoveItemController : MonoBehaviour
                 if (Physics.Raycast(r, out hit))
                 {
                     currentObject = hit.collider.gameObject;
-                    isPropObject = currentObject.GetComponent<PropController>();
+                    hitProp = currentObject.GetComponent<PropController>();
                     // Set on any ray hit, even one on a non-prop; a charm drag clears it again.
                     m_returnedProp = true;
                 }
             }
-            if (isPropObject != null)
+            if (hitProp != null)
             {
                 // Only logs; a prop without a spawner charm still throws on the next line.
-                if (isPropObject.m_spawnerCharm == null)
+                if (hitProp.m_spawnerCharm == null)
                     Debug.LogError("NO CHARM ERror");
                 // The placed prop is hidden and its charm takes over the drag, so the inventory
                 // entry is removed and saved at once; a later successful drop places and saves it
                 // again.
-                isPropObject.m_spawnerCharm.SetActive(true);
-                m_ObjectBeingDragged = isPropObject.m_spawnerCharm;
+                hitProp.m_spawnerCharm.SetActive(true);
+                m_ObjectBeingDragged = hitProp.m_spawnerCharm;
                 NUSingleton<GlobalDataStore>.Instance.m_WorldItemInteration=true;
-				string itemID =isPropObject.m_spawnerCharm.GetComponent<InteractiveCharmObject>().m_inventoryItemId;
+				string itemID =hitProp.m_spawnerCharm.GetComponent<InteractiveCharmObject>().m_inventoryItemId;
 				m_EditorItem = NUSingleton<NUItemDatabase>.Instance.GetItemById(itemID);
                 m_draggingInGamePropObject=true;
-                isPropObject.gameObject.SetActive(false);
+                hitProp.gameObject.SetActive(false);
                 NUSingleton<EditorLevelInventory>.Instance.RemoveItem(Application.loadedLevelName, itemID);
                 NUSingleton<EditorLevelInventory>.Instance.SavePersistentItems();
             }

@@ -36,9 +36,9 @@ public class EditorPanelScrollViewCell : MonoBehaviour {
         // drag icon.
         foreach(var asset in editorItem.assets) {
             if(asset.id == NUAssetContainer.Identifier.Textr) {
-                var go = (Sprite)Instantiate(Resources.Load(asset.assetRef,typeof(Sprite)));
-                m_IconImage.sprite = go;
-                m_DragIconImage.sprite = go;
+                var iconSprite = (Sprite)Instantiate(Resources.Load(asset.assetRef,typeof(Sprite)));
+                m_IconImage.sprite = iconSprite;
+                m_DragIconImage.sprite = iconSprite;
             }
             
         }                

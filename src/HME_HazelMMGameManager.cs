@@ -255,25 +255,25 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
             CastBadSpell();
         }
 
-        int iterations = 0;
+        int completedCount = 0;
         m_iTotalSpellCasts++;
 
         foreach(MagicMessyMe magicMessyMe in m_lLevelMMMObjects) 
         {
             if (IsMessyMeComplete(magicMessyMe)) 
             {
-                iterations++;
+                completedCount++;
             }
         }
 
         // With no objects this divides zero by zero and gives NaN, and the equality below is true
         // so the round ends.
-        float progress = (float)iterations / (float)m_lLevelMMMObjects.Count;
+        float progress = (float)completedCount / (float)m_lLevelMMMObjects.Count;
         
-        Debug.Log("+++++++++++++++++OBJ Complete:++++++++++++++++++++++" + iterations);
+        Debug.Log("+++++++++++++++++OBJ Complete:++++++++++++++++++++++" + completedCount);
         Debug.Log("+++++++++++++++++Progress:++++++++++++++++++++++" + progress);
 
-        if (iterations == m_lLevelMMMObjects.Count)
+        if (completedCount == m_lLevelMMMObjects.Count)
         {
             UpdateWandProgressState(1f);
             

@@ -262,8 +262,8 @@ public class HazelMemoryGameController : MonoBehaviour
 
         // Shows a fix by casting on the third object found; this needs at least three MagicMessyMe
         // objects in the scene, and FindObjectsOfType gives no fixed order.
-        List<MagicMessyMe> m_lLevelMMMObjects = new List<MagicMessyMe>(GameObject.FindObjectsOfType<MagicMessyMe>());
-        m_lLevelMMMObjects[2].CastPositive(1);
+        List<MagicMessyMe> messyObjects = new List<MagicMessyMe>(GameObject.FindObjectsOfType<MagicMessyMe>());
+        messyObjects[2].CastPositive(1);
 
 		yield return new WaitForSeconds(1f);
 		NUSingletonMonoBehaviour<NUSoundManager>.Instance.Play("Sound/VO/MM - 05 - Final", 1f, 0);

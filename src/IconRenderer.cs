@@ -36,7 +36,7 @@ public class IconRenderer : MonoBehaviour
         tempoGO.transform.position = prop.transform.position;
         tempoGO.transform.rotation = prop.transform.rotation;
         tempoGO.transform.localScale = prop.transform.localScale;
-        int tempo = prop.layer;
+        int originalLayer = prop.layer;
         
         RenderTexture PreviousTarget = RenderTexture.active;
         Background.renderer.material = Backgrounds[backgroundNumber];
@@ -75,19 +75,19 @@ public class IconRenderer : MonoBehaviour
         prop.transform.rotation = tempoGO.transform.rotation;
         prop.transform.localScale = tempoGO.transform.localScale;
 
-        SetLayersRecursively(prop, tempo);
+        SetLayersRecursively(prop, originalLayer);
 
         Destroy(tempoGO);
 
         return Preview;
     }
 
-    public static void SetLayersRecursively(GameObject go, int layerMask)
+    public static void SetLayersRecursively(GameObject go, int layer)
     {
-        go.layer = layerMask;
+        go.layer = layer;
         foreach (Transform child in go.transform)
         {
-            SetLayersRecursively(child.gameObject, layerMask);
+            SetLayersRecursively(child.gameObject, layer);
         }
     }
 }

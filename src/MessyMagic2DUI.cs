@@ -61,10 +61,10 @@ public class MessyMagic2DUI : MonoBehaviour
 
 
         // Each row holds at most 4 stars; fewer stars give a narrower row centred at zero.
-        int rows = Mathf.Min(( stars_1000 + stars_100 + stars_10 + 
+        int columns = Mathf.Min(( stars_1000 + stars_100 + stars_10 + 
             stars_5 + stars_1),4);
 
-        mLeftOffset = -(rows-1) * mStarSize / 2.0f;
+        mLeftOffset = -(columns-1) * mStarSize / 2.0f;
 
         offset.x = mLeftOffset;
 

@@ -147,7 +147,7 @@ public class NUItemDatabase : NUSingleton<NUItemDatabase>
 	
 	public List<NUItem> GetItemsByCategory(string category)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			// An item is added once per matching category, so duplicate category ids give
@@ -156,17 +156,17 @@ public class NUItemDatabase : NUSingleton<NUItemDatabase>
 			{
 				if (category == byCategory.id)
 				{
-					blah.Add(item);
+					result.Add(item);
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	public List<NUItem> GetItemsByTag(string tag)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			// An item is added once per matching tag, so a repeated tag gives duplicate entries.
@@ -174,12 +174,12 @@ public class NUItemDatabase : NUSingleton<NUItemDatabase>
 			{
 				if (byTag == tag)
 				{
-					blah.Add(item);
+					result.Add(item);
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	/// <summary>
@@ -187,7 +187,7 @@ public class NUItemDatabase : NUSingleton<NUItemDatabase>
 	/// </summary>
 	public List<NUItem> GetItemsByCategoryAndTag(string category, string tag)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			foreach (NUInventoryCategory byCategory in item.categories)
@@ -198,14 +198,14 @@ public class NUItemDatabase : NUSingleton<NUItemDatabase>
 					{
 						if (byTag == tag)
 						{
-							blah.Add(item);
+							result.Add(item);
 						}
 					}
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	/// <summary>

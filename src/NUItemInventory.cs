@@ -314,41 +314,41 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 	
 	public List<NUItem> GetItemsByCategory(string category)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			foreach (NUInventoryCategory byCategory in item.categories)
 			{
 				if (category == byCategory.id)
 				{
-					blah.Add(item);
+					result.Add(item);
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	public List<NUItem> GetItemsByTag(string tag)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			foreach (string byTag in item.tags)
 			{
 				if (byTag == tag)
 				{
-					blah.Add(item);
+					result.Add(item);
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	public List<NUItem> GetItemsByCategoryAndTag(string category, string tag)
 	{
-		List<NUItem> blah = new List<NUItem>();
+		List<NUItem> result = new List<NUItem>();
 		foreach (NUItem item in items)
 		{
 			foreach (NUInventoryCategory byCategory in item.categories)
@@ -359,14 +359,14 @@ public class NUItemInventory : NUSingleton<NUItemInventory>
 					{
 						if (byTag == tag)
 						{
-							blah.Add(item);
+							result.Add(item);
 						}
 					}
 				}
 			}
 		}
 		
-		return blah;
+		return result;
 	}
 	
 	/// <summary>

@@ -55,10 +55,10 @@ public class NUItemStat
 		
 		NUItemStat itemStat = new NUItemStat();
 		// MiniJSON numbers deserialize as long, so the cast needs the long type.
-		long intermediate = (long)dictionary["id"];
+		long storedId = (long)dictionary["id"];
 		
 		// Only MaxAmount (0) exists.
-		if (intermediate == 0)
+		if (storedId == 0)
 		{
 			itemStat.id = NUItemStat.Identifier.MaxAmount;
 		}

@@ -33,7 +33,7 @@ public class StarObjectBehavior : MonoBehaviour {
 	float decreaseTimeCounter;
 
 	public float pulseScale = .1f;
-	Pulse newScale;
+	Pulse starFilledPulse;
 	
 	public bool filled;
 
@@ -49,7 +49,7 @@ public class StarObjectBehavior : MonoBehaviour {
             mme = mmeExternal;
         }
 		starFilled = transform.FindChild ("StarFilled").gameObject;
-		newScale = starFilled.GetComponent<Pulse> ();
+		starFilledPulse = starFilled.GetComponent<Pulse> ();
 		starProgress = GetComponentInChildren<Image> ();
 		originalPos = transform.position;
 		originalScale = transform.localScale;
@@ -59,7 +59,7 @@ public class StarObjectBehavior : MonoBehaviour {
 
 		// Filled star scale goes from 0.5 at zero progress to 1 at full progress; 0.4 gives 0.7.
 		starFilled.transform.localScale = new Vector3 (.5f + progress/2, .5f + progress/2, .5f + progress/2);
-		newScale.NewScale = starFilled.transform.localScale;
+		starFilledPulse.NewScale = starFilled.transform.localScale;
 
 		if (starProgress) {
 			starProgress.fillAmount = progress;
@@ -87,7 +87,7 @@ public class StarObjectBehavior : MonoBehaviour {
 			starProgress.fillAmount = progress;
 		}
 		starFilled.transform.localScale = new Vector3 (.5f + progress/2, .5f + progress/2, .5f + progress/2);
-		newScale.NewScale = starFilled.transform.localScale;
+		starFilledPulse.NewScale = starFilled.transform.localScale;
 
 		Vector3 originalScale = starFilled.transform.localScale;
 		// A step of 0.2 overshoots by 0.05, so scale 0.8 starts at 0.85.
@@ -119,7 +119,7 @@ public class StarObjectBehavior : MonoBehaviour {
 		starFilled.SetActive (true);
 		transform.FindChild ("Canvas").gameObject.SetActive (true);
 		starFilled.transform.localScale = new Vector3 (.5f + progress/2, .5f + progress/2, .5f + progress/2);
-		newScale.NewScale = starFilled.transform.localScale;
+		starFilledPulse.NewScale = starFilled.transform.localScale;
 		starProgress.fillAmount = progress;
 	}
 	
