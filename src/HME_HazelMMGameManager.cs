@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Settings for one level; the cast frequencies and difficulty are not read in the code shown.
+/// Settings for one level; the cast frequencies and difficulty are not read anywhere.
 /// </summary>
 public class LevelState
 {
@@ -44,7 +44,7 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
     bool m_stageComplete;
 
     /// <summary>
-    /// StateOrder is not read in the code shown.
+    /// StateOrder is not read anywhere.
     /// </summary>
     public int[] StateOrder = { 5, 6, 7, 8, 9 };
 
@@ -284,8 +284,7 @@ public class HazelMemoryGameManager : NUSingletonMonoBehaviour<HazelMemoryGameMa
             m_stageComplete = true;
 
             // timeout's it get's called a few times in scene, normally cast positive are called one by one. This force directly the ending event. 
-            MagicMessyMe[] instance = GameObject.FindObjectsOfType<MagicMessyMe>();
-            foreach (MagicMessyMe ins in instance)
+            foreach (MagicMessyMe ins in GameObject.FindObjectsOfType<MagicMessyMe>())
             {
                 
                 // Forces every object to its fully fixed state at once so the ending shows them

@@ -174,16 +174,15 @@ public class InteractiveCharmObject: MonoBehaviour
 	{
 		// If the item has several Prefab assets, each one is instantiated, and only the last is
 		// kept in m_propInstance; the earlier ones are destroyed.
-		foreach(NUAssetContainer go in m_item.assets)
+		foreach(NUAssetContainer asset in m_item.assets)
 		{
-			if(go.id == NUAssetContainer.Identifier.Prefab)
+			if(asset.id == NUAssetContainer.Identifier.Prefab)
 			{
 				if(m_propInstance != null)
 				{
 					Destroy(m_propInstance);
 				}
-				GameObject temp=(GameObject)Instantiate((GameObject)Resources.Load(go.assetRef, typeof(GameObject)));
-				m_propInstance=temp;
+				m_propInstance=(GameObject)Instantiate(Resources.Load(asset.assetRef, typeof(GameObject)));
 			}
 		}
 	}

@@ -20,10 +20,7 @@ public class MessyMagic2DUI : MonoBehaviour
     private int startNumber = 3;
     public void OnCountdownComplete()
     {
-        HazelMemoryGameController crtl =
-            GetComponentInParent<HazelMemoryGameController>();
-
-        crtl.OnCountdownComplete();
+        GetComponentInParent<HazelMemoryGameController>().OnCountdownComplete();
     }
 
 

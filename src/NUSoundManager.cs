@@ -168,7 +168,7 @@ public class NUSoundManager : NUSingletonMonoBehaviour<NUSoundManager>
 	
 	public void Play( AudioClip audioclip )
 	{
-		Play( audioclip, 1f, DEFAULT_PRIORITY );
+		Play( audioclip, DEFAULT_PITCH, DEFAULT_PRIORITY );
 	}
 	
 	public void Play( AudioClip audioclip, float pitch )
