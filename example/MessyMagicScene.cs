@@ -26,7 +26,7 @@ public static class MessyMagicScene
 			});
 		s_stars = new GameObject[5];
 		int[] values = { 1, 5, 10, 100, 1000 };
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < values.Length; i++)
 		{
 			string n = "Star" + values[i];
 			s_stars[i] = Host.RegisterPrefab("UI/" + n, () => new GameObject(n, typeof(Image)));

@@ -147,7 +147,7 @@ public class DataServicesJobsTests
 		NUSoundManager sm = NUSoundManager.Instance;
 		AudioSource[] ch = sm.GetComponents<AudioSource>().Skip(1).ToArray();
 		string[] clips = { "sfxBadMagic", "sfxBadSpell", "sfxButtonClick", "sfxCameraClick", "sfxGameWin", "sfxGoodMagic", "sfxGoodSpell", "sfxToolReplace" };
-		for (int i = 0; i < 8; i++) { sm.Play("Sound/" + clips[i], 1f, i == 0 ? 10 : i == 1 ? 60 : 50); Host.Step(); }
+		for (int i = 0; i < clips.Length; i++) { sm.Play("Sound/" + clips[i], 1f, i == 0 ? 10 : i == 1 ? 60 : 50); Host.Step(); }
 		Assert.Equal(clips, ch.Select(s => s.clip.name).ToArray());
 		sm.Play("Sound/sfxToolTake", 1.2f, 50);
 		Assert.Equal("sfxToolTake", ch[1].clip.name);

@@ -16,7 +16,7 @@ namespace UnityEngine
 		// Stand-in read-back: the bools set true (triggers aside).
 		public IEnumerable<string> Bools { get { foreach (var p in m_P) if (p.Value is bool b && b && System.Array.IndexOf(m_T, p.Key) < 0) yield return p.Key; } }
 		void Set(string n, object v) { m_P = new Dictionary<string, object>(m_P) { [n] = v }; }
-		public void SetTrigger(string name) { Set(name, true); List<string> t = new List<string>(m_T) { name }; m_T = t.ToArray(); }
+		public void SetTrigger(string name) { Set(name, true); m_T = new List<string>(m_T) { name }.ToArray(); }
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { m_State = stateName; }
