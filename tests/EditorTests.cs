@@ -1,4 +1,4 @@
-// J17 to J20: the level editor's modes, level reload, editor panel and character spawn (JOBS.md).
+// The level editor's modes, level reload, editor panel and character spawn.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,7 +8,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-public class EditorJobsTests
+public class EditorTests
 {
 	static readonly string[] ToEditor = { "wait 1", "send EditorButton OnClick" };
 
@@ -24,7 +24,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J17_EditLevelResetsPushedBodiesDeleteModeShakesPlayLevelSaves()
+	public void EditLevelResetsPushedBodiesDeleteModeShakesPlayLevelSaves()
 	{
 		string data = PlayerRun.NewData();
 		string o = PlayerRun.Run(data, Lines("collide Hill Dan(Clone)", "wait 1", "show Dan(Clone)",
@@ -50,7 +50,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J17_EditLevelPinsABodyThatHasPartialConstraints()
+	public void EditLevelPinsABodyThatHasPartialConstraints()
 	{
 		List<string> shown = PlayerRun.InProcess(ToEditor);
 		GameObject.Find("Lamp").GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationY;
@@ -61,7 +61,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J17_ReenteringTheEditorLeftInEditModeStartsInPlayMode()
+	public void ReenteringTheEditorLeftInEditModeStartsInPlayMode()
 	{
 		string o = PlayerRun.Run(Lines("send EditLevelButton OnClick", "send BackButton OnClick", "send EditorButton OnClick",
 			"show LevelEditorUI", "send EditLevelButton OnClick", "show LevelEditorUI"));
@@ -69,7 +69,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J18_LevelsJsonRebuildsTheFirstLevel()
+	public void LevelsJsonRebuildsTheFirstLevel()
 	{
 		string data = PlayerRun.NewData();
 		PlayerRun.Run(data, Lines("send EditLevelButton OnClick", "send PlayLevelButton OnClick"));
@@ -83,7 +83,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J18_RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdIsSkipped()
+	public void RebuiltBodyWithARigidbodyStandsTwoHigherAndAnUnknownIdIsSkipped()
 	{
 		// A saved item database (read before the bundled one) naming a prefab with a rigidbody.
 		string data = PlayerRun.NewData();
@@ -102,7 +102,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J19_CellsPlaceAndEquipUntilTheirLimitAndDeleteAllRecounts()
+	public void CellsPlaceAndEquipUntilTheirLimitAndDeleteAllRecounts()
 	{
 		string o = PlayerRun.Run(Lines("send EditLevelButton OnClick", "show ArmchairCellAmount",
 			"drag @ArmchairCell @PropMount hold", "show icon", "show EditorPanel", "release @PropMount", "show icon", "show EditorPanel",
@@ -131,7 +131,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J19_DropOnAFullPropMountPlacesNothingAndTheNextDragIsTheCellsOwn()
+	public void DropOnAFullPropMountPlacesNothingAndTheNextDragIsTheCellsOwn()
 	{
 		List<string> shown = PlayerRun.InProcess(Lines("send EditLevelButton OnClick"));
 		List<PropMountPoint> mounts = GameObject.Find("PropMount").GetComponent<PropMountPointController>().m_mountPoints;
@@ -149,7 +149,7 @@ public class EditorJobsTests
 	}
 
 	[Fact]
-	public void J20_SpawnPointSpawnsTheChosenCharacterElseDan()
+	public void SpawnPointSpawnsTheChosenCharacterElseDan()
 	{
 		string o = PlayerRun.Run(PlayerRun.NewData(), "wait 1", "send JackButton OnClick", "send EditorButton OnClick", "show Jack(Clone)",
 			"send EditorSceneController RemovePlayer", "show Jack(Clone)",

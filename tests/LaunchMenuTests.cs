@@ -1,4 +1,4 @@
-// J1 to J5: launch, scene navigation, loading screen, parental gate, quit (JOBS.md).
+// Launch, scene navigation, loading screen, parental gate, quit.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -6,10 +6,10 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-public class LaunchMenuJobsTests
+public class LaunchMenuTests
 {
 	[Fact]
-	public void J1_LaunchBootsThenLoadsMenuAndKeepsBootObjects()
+	public void LaunchBootsThenLoadsMenuAndKeepsBootObjects()
 	{
 		string o = PlayerRun.Run(PlayerRun.NewData(), "wait 0.5", "show GameRoot", "show StartButton", "pause", "resume");
 		Assert.Contains("File Reading file", o);
@@ -23,7 +23,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J1_SecondLaunchReadsPersistantLevelDataBack()
+	public void SecondLaunchReadsPersistantLevelDataBack()
 	{
 		string data = PlayerRun.NewData();
 		string rec = new EditorLevelItemContainer { itemId = "couch", mountPointId = "mount1", magicMeStateIndex = 2 }.SerializeToJSON();
@@ -35,7 +35,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J2_SceneNavigation()
+	public void SceneNavigation()
 	{
 		string o = PlayerRun.Run(PlayerRun.NewData(), "wait 0.5", "send MenuButton OnClick", "send MenuButton OnClick", "send RoomButton OnClick");
 		Assert.Single(Regex.Matches(o, "LOADING LEVEL TRIG:Menu"));
@@ -58,7 +58,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J3_LoadingScreenOutlivesTheSceneChange()
+	public void LoadingScreenOutlivesTheSceneChange()
 	{
 		const string name = "Loading Screen(Clone)";
 		List<string> shown = PlayerRun.InProcess("wait 0.5");
@@ -82,7 +82,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J4_ParentalGateRightTwoFingerSwipeCallsHandler()
+	public void ParentalGateRightTwoFingerSwipeCallsHandler()
 	{
 		List<string> shown = PlayerRun.InProcess("wait 0.5");
 		Player.Run("send BabyGate ToggleActive");
@@ -96,7 +96,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J4_WrongDirectionOnlyClosesAndFadeOutHides()
+	public void WrongDirectionOnlyClosesAndFadeOutHides()
 	{
 		List<string> shown = PlayerRun.InProcess("wait 0.5");
 		Player.Run("send BabyGate ToggleActive");
@@ -114,7 +114,7 @@ public class LaunchMenuJobsTests
 	}
 
 	[Fact]
-	public void J5_EscapeAndQuitEndThePlayer()
+	public void EscapeAndQuitEndThePlayer()
 	{
 		string o = PlayerRun.Run(PlayerRun.NewData(), "wait 0.5", "key Escape", "show GameRoot");
 		Assert.Contains("Player: quit", o);

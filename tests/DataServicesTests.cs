@@ -1,4 +1,4 @@
-// J22 to J24: item catalogue, player inventory, sound (JOBS.md), called in-process as the game's scripts call these singletons.
+// Item catalogue, player inventory and sound, called in-process as the game's scripts call these singletons.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using MiniJSON;
 using UnityEngine;
 using Xunit;
 
-public class DataServicesJobsTests
+public class DataServicesTests
 {
 	static string Fresh()
 	{
@@ -17,7 +17,7 @@ public class DataServicesJobsTests
 	static string[] Ids(IEnumerable<NUItem> items) { return items.Select(i => i.id).ToArray(); }
 
 	[Fact]
-	public void J22_CatalogueLoadsBundledThenTheSavedFile()
+	public void CatalogueLoadsBundledThenTheSavedFile()
 	{
 		string dir = Fresh();
 		NUItemDatabase db = new NUItemDatabase();
@@ -35,7 +35,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J22_ItemStatKeepsItsModifierThroughJSON()
+	public void ItemStatKeepsItsModifierThroughJSON()
 	{
 		NUItemStat stat = NUItemStat.DeserializeFromJSON(new NUItemStat { modifier = NUItemStat.Modifier.Percent, amount = 20 }.SerializeToJSON());
 		Assert.Equal(NUItemStat.Modifier.Percent, stat.modifier);
@@ -43,7 +43,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J22_SortAndLookups()
+	public void SortAndLookups()
 	{
 		Fresh();
 		NUItemDatabase db = new NUItemDatabase();
@@ -62,7 +62,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J23_InventoryCreditsSaveAndLoad()
+	public void InventoryCreditsSaveAndLoad()
 	{
 		string dir = Fresh();
 		NUItemDatabase db = NUItemDatabase.Instance;
@@ -98,7 +98,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J23_LoadSkipsASavedItemTheCatalogueNoLongerHas()
+	public void LoadSkipsASavedItemTheCatalogueNoLongerHas()
 	{
 		string dir = Fresh();
 		File.WriteAllText(Path.Combine(dir, "PlayerInventory.json"), Json.Serialize(new Dictionary<string, object> {
@@ -111,7 +111,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J23_ConsumingEquippingAndTheTestDataSet()
+	public void ConsumingEquippingAndTheTestDataSet()
 	{
 		Fresh();
 		NUItemInventory inv = new NUItemInventory();
@@ -141,7 +141,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J24_SoundChannelsLoopsMuteAndSoundList()
+	public void SoundChannelsLoopsMuteAndSoundList()
 	{
 		Fresh();
 		NUSoundManager sm = NUSoundManager.Instance;
@@ -181,7 +181,7 @@ public class DataServicesJobsTests
 	}
 
 	[Fact]
-	public void J24_ChannelChoiceTakesAnIdleOneElseTheOldestOfEqualOrHigherValue()
+	public void ChannelChoiceTakesAnIdleOneElseTheOldestOfEqualOrHigherValue()
 	{
 		Fresh();
 		NUSoundManager sm = NUSoundManager.Instance;

@@ -1,8 +1,8 @@
-// J25: the camera, motion and effect scripts, each seen through the player in the scene that holds it.
+// The camera, motion and effect scripts, each seen through the player in the scene that holds it.
 using UnityEngine;
 using Xunit;
 
-public class BehaviourJobsTests
+public class BehaviourTests
 {
 	static string Run(params string[] lines)
 	{
@@ -10,7 +10,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_CameraScripts()
+	public void CameraScripts()
 	{
 		// 4:3 letterboxes, 2:1 pillarboxes; the parents button stays at the top right frustum edge 10 units in.
 		string o = Run("screen 1024 768", "wait 0.1", "show \"Main Camera\"", "show ParentsButton", "screen 1440 720",
@@ -24,7 +24,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_LockToFrustumFollowsATurnedCameraWithAFreeAxisAndADepthOffset()
+	public void LockToFrustumFollowsATurnedCameraWithAFreeAxisAndADepthOffset()
 	{
 		PlayerRun.InProcess("wait 0.5");
 		Camera cam = Camera.main;
@@ -44,7 +44,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_CameraTrackingPansOnceHazelLeavesItsDeadZone()
+	public void CameraTrackingPansOnceHazelLeavesItsDeadZone()
 	{
 		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick", "wait 27", "send MessyMagicUI OnCountdownComplete", "wait 1");
 		GameObject.Find("HazelMagicalMayhem").transform.position = new Vector3(-3, 0, 3);
@@ -55,7 +55,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_MotionAndScale()
+	public void MotionAndScale()
 	{
 		string o = Run("wait 0.5", "show MenuStar", "show StartGlow", "show Sparkles", "wait 0.5", "show MenuStar", "show StartGlow",
 			"show Sparkles", "send MessyMagicButton OnClick", "send MessyMagicUI DrawStars 1", "wait 0.2", "show \"Star1(Clone)\"",
@@ -69,7 +69,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_ParticleScripts()
+	public void ParticleScripts()
 	{
 		string o = Run("wait 0.1", "tap @Bracelet", "show \"ClickStarParticles(Clone)\"", "show \"SparkleTap(Clone)\"", "send MenuHazel SpawnParticle",
 			"show \"HazelPoofChange(Clone)\"", "wait 1.5", "show \"ClickStarParticles(Clone)\"", "show \"SparkleTap(Clone)\"", "show \"HazelPoofChange(Clone)\"",
@@ -92,7 +92,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_EditorPhysicsScripts()
+	public void EditorPhysicsScripts()
 	{
 		// The character's centre of mass is set; the hill pushes a Player body; its sparkles play on a collision only after 2 s of play, not in edit mode.
 		string o = Run("wait 0.1", "send EditorButton OnClick", "wait 0.5", "collide Hill \"Dan(Clone)\"",
@@ -103,7 +103,7 @@ public class BehaviourJobsTests
 	}
 
 	[Fact]
-	public void J25_EventScripts()
+	public void EventScripts()
 	{
 		string o = Run("wait 0.1", "send BabyGate ToggleActive", "show BabyGate", "send BabyGate ToggleActive", "show BabyGate",
 			"send Title OnAnimationComplete", "send FadePanel OnFadeOutComplete", "show Title", "show FadePanel", "send RoomButton OnClick", "wait 0.5", "key Space", "wait 0.1");

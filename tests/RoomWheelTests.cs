@@ -1,4 +1,4 @@
-// J6 to J9, J11, J12: the charm wheel, its scroll, placing and moving props, dress-up, the mode dial (JOBS.md).
+// The charm wheel, its scroll, placing and moving props, dress-up, the mode dial.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class RoomWheelJobsTests
+public class RoomWheelTests
 {
 	static readonly string[] ToRoom = { "wait 1", "send RoomButton OnClick", "wait 0.5" };
 	const string Place = "Sound: play {0}Placed";
@@ -22,7 +22,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J6_WheelHoldsTheRoomsCharms()
+	public void WheelHoldsTheRoomsCharms()
 	{
 		List<string> shown = PlayerRun.InProcess(ToRoom.Concat(new[] { "show hazelCharm", "show teapotCharm", "show Hazel(Clone)" }).ToArray());
 		string o = string.Join("\n", shown);
@@ -42,7 +42,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J7_DragOnTheWheelScrollsItOneSlot()
+	public void DragOnTheWheelScrollsItOneSlot()
 	{
 		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "show sevenCharm", "show hazelOutfit01Charm", "show plantCharm");
 		Assert.Single(Regex.Matches(o, "Objects in Wheel:10"));
@@ -52,7 +52,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J7_WheelWithFewerCharmsThanSlotsWobbles()
+	public void WheelWithFewerCharmsThanSlotsWobbles()
 	{
 		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "tap @hazelCharm", "tap @CharacterZone", "wait 1.5",
 			"tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @lampCharm", "tap @MediumPropZone", "wait 1.5",
@@ -63,7 +63,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J8_TapACharmThenItsDropZone()
+	public void TapACharmThenItsDropZone()
 	{
 		string data = PlayerRun.NewData();
 		string o = RoomIn(data, "tap @armchairCharm", "show armchairCharm", "show LargePropZoneGlow", "tap @LargePropZone", "show armchair(Clone)",
@@ -85,7 +85,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J8_TapWithoutADropZoneCancelsAndAnotherCharmSwitches()
+	public void TapWithoutADropZoneCancelsAndAnotherCharmSwitches()
 	{
 		string o = Room("tap @armchairCharm", "tap @MediumPropZone", "show armchairCharm", "show armchair(Clone)", "wait 1",
 			"tap @lampCharm", "tap @hazelCharm", "show lampCharm", "show MediumPropZoneGlow", "show CharacterZoneGlow", "show hazelCharm",
@@ -101,7 +101,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J8_PickingAnotherCharmRightAfterPlacingHidesThePlacedOne()
+	public void PickingAnotherCharmRightAfterPlacingHidesThePlacedOne()
 	{
 		string o = Room("tap @armchairCharm", "tap @LargePropZone", "tap @lampCharm", "wait 1", "show armchairCharm", "show lampCharm",
 			"tap @MediumPropZone", "wait 1", "show lamp(Clone)");
@@ -112,7 +112,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J8_AfterPlacingTheLastSlotsCharmCancelAndPlacingStillWork()
+	public void AfterPlacingTheLastSlotsCharmCancelAndPlacingStillWork()
 	{
 		string o = Room("tap @plantCharm", "tap @MediumPropZone", "wait 1.5", "show teapotCharm", "tap @posieCharm", "tap @Floor", "wait 1.2",
 			"tap @armchairCharm", "tap @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)", "drag @sevenCharm @posieCharm", "wait 1");
@@ -125,7 +125,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J9_DragAPlacedPropToAnotherMountThenToNowhere()
+	public void DragAPlacedPropToAnotherMountThenToNowhere()
 	{
 		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "drag @armchair(Clone) @LargePropZone", "wait 0.5",
 			"show armchair(Clone)", "drag @armchair(Clone) 329 140", "wait 1.5", "show armchair(Clone)", "show armchairCharm", "show teapotCharm");
@@ -140,7 +140,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J9_ADragStartedRightAfterADropIsIgnored()
+	public void ADragStartedRightAfterADropIsIgnored()
 	{
 		string data = PlayerRun.NewData();
 		string o = RoomIn(data, "tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "tap @sevenCharm", "tap @PetZone", "wait 1.5",
@@ -152,7 +152,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J9_PropReturnedToTheWheelFreesItsMount()
+	public void PropReturnedToTheWheelFreesItsMount()
 	{
 		string o = Room("tap @sevenCharm", "tap @PetZone", "wait 1.5", "drag @seven(Clone) 640 650", "wait 1.5",
 			"tap @sevenCharm", "tap @PetZone", "wait 0.5", "show seven(Clone)");
@@ -161,7 +161,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J9_InDeleteModeTheDraggedPropsCharmIsDestroyed()
+	public void InDeleteModeTheDraggedPropsCharmIsDestroyed()
 	{
 		string o = Room("tap @armchairCharm", "tap @LargePropZone", "wait 1.5", "send DeleteButton OnClick",
 			"drag @armchair(Clone) @LargePropZone", "wait 1", "show armchairCharm", "show armchair(Clone)");
@@ -171,7 +171,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J11_OutfitCharmDressesTheCharacter()
+	public void OutfitCharmDressesTheCharacter()
 	{
 		string o = Room("drag @sevenCharm @posieCharm", "wait 1", "tap @hazelOutfit01Charm", "tap @Character", "wait 2",
 			"show HatSocket", "show DressSocket", "show HairSocket", "show hazelOutfit01Charm",
@@ -187,7 +187,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J11_AnOffPieceListedFirstStillEquipsTheRest()
+	public void AnOffPieceListedFirstStillEquipsTheRest()
 	{
 		// The catalogue in the data folder lists the second outfit's "off" hat before its hair and pants.
 		string data = PlayerRun.NewData();
@@ -203,7 +203,7 @@ public class RoomWheelJobsTests
 	}
 
 	[Fact]
-	public void J12_ModeDialSwapsTheWheelsAndAnyUIEventTurnsBack()
+	public void ModeDialSwapsTheWheelsAndAnyUIEventTurnsBack()
 	{
 		string o = Room("send ModeToggle OnClick", "send ModeToggle OnClick", "wait 0.3", "show hazelCharm", "show LevelMainRoom", "show Donut",
 			"wait 1", "send Donut SwitchMaterial", "show Donut", "tap @Floor", "wait 1.2", "show hazelCharm", "show LevelMainRoom");

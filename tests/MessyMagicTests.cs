@@ -1,16 +1,16 @@
-// J21: the Messy Magic memory game round (JOBS.md) and the rules it rests on.
+// The Messy Magic memory game round and the rules it rests on.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class MessyMagicJobTests
+public class MessyMagicTests
 {
 	const string Voice = "Sound: play MM - (1[4-9]|2[0-4]) - Final";
 
 	[Fact]
-	public void J21_RoundFromTitleToNextLevel()
+	public void RoundFromTitleToNextLevel()
 	{
 		const string tap3 = "tap @Lamp\ntap @Armchair\ntap @Teapot\nwait 0.5\n", screen = "\"Loading Screen Messy Magic(Clone)\"";
 		string o = PlayerRun.Run(("wait 0.5\nsend MessyMagicButton OnClick\nwait 27\nshow CauldronPropExplode/Explode\nshow WandUI\nshow MessyMagicUI\n" +
@@ -32,7 +32,7 @@ public class MessyMagicJobTests
 	}
 
 	[Fact]
-	public void J21_CastCountingStarSplitAndStarDecay()
+	public void CastCountingStarSplitAndStarDecay()
 	{
 		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
@@ -75,7 +75,7 @@ public class MessyMagicJobTests
 	}
 
 	[Fact]
-	public void J21_MessyChildCastOnceAndObjectWithoutMaterialCasts()
+	public void MessyChildCastOnceAndObjectWithoutMaterialCasts()
 	{
 		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		MagicMessyMe lamp = GameObject.Find("Lamp").GetComponent<MagicMessyMe>();
@@ -98,7 +98,7 @@ public class MessyMagicJobTests
 	}
 
 	[Fact]
-	public void J21_GoodSpellOnTargetWithAnEmptyRoomSlot()
+	public void GoodSpellOnTargetWithAnEmptyRoomSlot()
 	{
 		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		GameObject.Find("SpellBounds").GetComponent<RoomObjects>().roomObjects[1] = null;
@@ -111,7 +111,7 @@ public class MessyMagicJobTests
 	}
 
 	[Fact]
-	public void J21_OneCastCountsOnceInARoundAfterAnother()
+	public void OneCastCountsOnceInARoundAfterAnother()
 	{
 		PlayerRun.InProcess("wait 0.5", "send MessyMagicButton OnClick");
 		// A fresh world in the same process: the first round's game manager is gone.

@@ -1,4 +1,4 @@
-// J10, J13 to J16: world taps, tutorial and cheerleader, pets, viewfinder, sharing (JOBS.md).
+// World taps, tutorial and cheerleader, pets, viewfinder, sharing.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class RoomWorldJobsTests
+public class RoomWorldTests
 {
 	// Boot, menu, then MainRoom through the menu's LoadScene button; a saved level file if asked.
 	static string Room(bool saved, params string[] lines)
@@ -24,7 +24,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J10_TapWorldObjects()
+	public void TapWorldObjects()
 	{
 		string o = Room(false, "show LampStarOn", "tap @MagicLamp", "show LampSparkle", "show LampStarOff", "wait 0.5", "show LampSparkle",
 			"wait 0.5", "show LampSparkle", "tap @MusicBox", "show MusicBox", "tap @Couch", "tap @PullStar", "tap @Character", "show Character",
@@ -36,7 +36,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J10_CastToDefaultRecordsTheDefault()
+	public void CastToDefaultRecordsTheDefault()
 	{
 		string o = Room(true, "send MagicLamp CastMagicToDefault", "wait 1.2", "show LampStarOn", "tap @sevenCharm", "tap @PetZone", "wait 0.5");
 		Assert.Contains("show LampStarOn: active=True", o);
@@ -44,7 +44,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J13_FirstRunTutorialThroughEveryStep()
+	public void FirstRunTutorialThroughEveryStep()
 	{
 		string o = Room(false, "wait 1.5", "tap @hazelCharm", "tap @CharacterZone", "wait 2.5", "show CouchParticles", "tap @Couch", "wait 5.5",
 			"show MusicParticles", "tap @MusicBox", "wait 3.5", "show TutorialParticles", "tap @PullStar", "wait 1", "show TutorialParticles",
@@ -57,7 +57,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J13_WithTheFileNoTutorialAndCheersNeverRepeatTheLast()
+	public void WithTheFileNoTutorialAndCheersNeverRepeatTheLast()
 	{
 		string o = Room(true, "wait 2", "show TutorialParticles", "tap @hazelCharm", "wait 250");
 		Assert.Contains("show TutorialParticles: active=False", o);
@@ -70,7 +70,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J14_PetWalksItsWaypointsAndWraps()
+	public void PetWalksItsWaypointsAndWraps()
 	{
 		string o = Room(true, new[] { "show PetMesh", "show SevenMesh" }.Concat(Enumerable.Range(0, 16).SelectMany(i => new[] { "wait 1", "show Pet" })).ToArray());
 		Assert.Contains("parent=Pet state=Walk", o);
@@ -81,7 +81,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J14_WaypointWithAnOccupiedMountTurnsThePetToThePropFor5s()
+	public void WaypointWithAnOccupiedMountTurnsThePetToThePropFor5s()
 	{
 		string o = Room(true, "tap @sevenCharm", "tap @PetZone", "wait 7", "show Pet", "wait 4", "show Pet");
 		Assert.Contains("PetProp1", o);
@@ -90,7 +90,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J14_AnotherPetEnteringTheWaypointLeavesThePetWalking()
+	public void AnotherPetEnteringTheWaypointLeavesThePetWalking()
 	{
 		PlayerRun.InProcess("wait 0.5", "send RoomButton OnClick", "wait 6.5", "tap @sevenCharm", "tap @PetZone");
 		Transform pet = GameObject.Find("Pet").transform;
@@ -101,7 +101,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J15_ViewfinderAndPhoto()
+	public void ViewfinderAndPhoto()
 	{
 		string o = Room(true, "send CameraButton OnClick", "show GameUI", "show Viewfinder", "show PhotoAlbum", "gyro 30 10 0", "show \"Main Camera\"",
 			"send Viewfinder TakeAPicture", "show Viewfinder", "show PictureCamera", "wait 0.6", "show PreviewImage",
@@ -113,7 +113,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J15_ANewPictureReleasesTheLastOne()
+	public void ANewPictureReleasesTheLastOne()
 	{
 		PlayerRun.InProcess("wait 0.5", "send RoomButton OnClick", "wait 0.5", "send CameraButton OnClick", "send Viewfinder TakeAPicture", "wait 0.6");
 		CameraViewfinder viewfinder = GameObject.Find("Viewfinder").GetComponent<CameraViewfinder>();
@@ -126,7 +126,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J16_ShareAPhotoLoggedOutThenIn()
+	public void ShareAPhotoLoggedOutThenIn()
 	{
 		string o = Room(true, "send CameraButton OnClick", "send Viewfinder TakeAPicture", "wait 0.6", "send Viewfinder OnPictureTaken",
 			"send Viewfinder ShareToFacebook", "send Viewfinder ShareToFacebook", "send Viewfinder ShareToTwitter", "send Viewfinder ShareToTwitter");
@@ -138,7 +138,7 @@ public class RoomWorldJobsTests
 	}
 
 	[Fact]
-	public void J16_SharersMadeAgainShareOnce()
+	public void SharersMadeAgainShareOnce()
 	{
 		// The boot objects made a second time, as each in-process start makes them.
 		PlayerRun.InProcess();
